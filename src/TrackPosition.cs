@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TrackPosition : MonoBehaviour {
+    public Vector3 initialPosition;
+
+    void Awake() {
+          this.initialPosition = this.transform.position;
+    }
+}
