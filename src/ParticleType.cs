@@ -1,0 +1,9 @@
+/// <summary>
+/// The particle effects ParticlesController keeps ready.
+/// </summary>
+public enum ParticleType {
+	Coin,
+	Scratch,
+	CloseMiss,
+	Heart
+}
