@@ -26,6 +26,8 @@ public static partial class GameStart
 
 		GameObject player = new GameObject("Player");
 		player.transform.position = start;
+		// Ignore Raycast: the police's look-ahead ray passes the player's pickup sphere.
+		player.layer = 2;
 		PlayerController playerCtrl = player.AddComponent<PlayerController>();
 		playerCtrl.nitroFull = Clip("PlayerCars/nitro_full");
 		CarController carCtrl = player.AddComponent<CarController>();
@@ -39,7 +41,7 @@ public static partial class GameStart
 		upgrades.EngineSteering = new[] { 1, 2, 3 };
 		player.AddComponent<AudioSource>().loop = true;
 		player.AddComponent<PlayerAI>();
-		Box(player, new Vector3(0f, 0.5f, 0f), new Vector3(3f, 1f, 1.2f), false);
+		Box(player, new Vector3(0f, 0.6f, 0f), new Vector3(3f, 1f, 1.2f), false);
 
 		GameObject cam = new GameObject("Main Camera");
 		cam.tag = "MainCamera";
@@ -84,8 +86,8 @@ public static partial class GameStart
 		cars.lanesSpeeds = new[] { -2f, -4f, -6f, -8f, 6f, 8f };
 		for (int i = 0; i < 6; i++)
 		{
-			cars.lanesQueuesMinDistances.Add(30);
-			cars.lanesQueuesMaxDistances.Add(60);
+			cars.lanesQueuesMinDistances.Add(40);
+			cars.lanesQueuesMaxDistances.Add(80);
 		}
 
 		TrackCoinsController coins = new GameObject("TrackCoins").AddComponent<TrackCoinsController>();
@@ -132,7 +134,7 @@ public static partial class GameStart
 		});
 		Engine.RegisterPrefab("Cars/Police", () =>
 		{
-			GameObject police = Model(null, "Police", Vector3.zero, "Untagged");
+			GameObject police = Model(null, "Police", Vector3.zero);
 			police.layer = 13;
 			PoliceCarController ctrl = police.AddComponent<PoliceCarController>();
 			ctrl.deathSounds.Add(Clip("Police/police_death_01"));
@@ -148,7 +150,7 @@ public static partial class GameStart
 		});
 		Engine.RegisterPrefab("Cars/Police_hummer", () =>
 		{
-			GameObject hummer = Model(null, "Police_hummer", Vector3.one * -10000f, "Untagged");
+			GameObject hummer = Model(null, "Police_hummer", Vector3.one * -10000f);
 			hummer.AddComponent<HummerAttributes>();
 			hummer.AddComponent<HummerAI>();
 			hummer.AddComponent<HummerController>();
@@ -163,7 +165,7 @@ public static partial class GameStart
 		});
 		Engine.RegisterPrefab("Helicopter/Heli01", () =>
 		{
-			GameObject heli = Model(null, "Heli01", Vector3.zero, "Untagged");
+			GameObject heli = Model(null, "Heli01", Vector3.zero);
 			AudioSource engine = heli.AddComponent<AudioSource>();
 			engine.clip = Clip("Helicopter/heli_engine_loop");
 			engine.loop = true;
@@ -173,22 +175,22 @@ public static partial class GameStart
 
 		Engine.RegisterPrefab("Features/coin", () =>
 		{
-			GameObject coin = Model(null, "coin", Vector3.zero, "Untagged");
+			GameObject coin = Model(null, "coin", Vector3.zero);
 			coin.layer = 8;
 			coin.AddComponent<Animation>();
 			return coin;
 		});
 		Engine.RegisterPrefab("Features/Heart_HP", () =>
 		{
-			GameObject heart = Model(null, "Heart_HP", Vector3.zero, "Untagged");
+			GameObject heart = Model(null, "Heart_HP", Vector3.zero);
 			heart.layer = 11;
 			heart.AddComponent<Animation>();
 			heart.AddComponent<SphereCollider>().isTrigger = true;
 			return heart;
 		});
-		Engine.RegisterPrefab("Features/magnet", () => Model(null, "magnet", Vector3.zero, "Untagged"));
-		Engine.RegisterPrefab("Features/skidmark", () => Model(null, "skidmark", Vector3.one * -100f, "Untagged"));
-		Engine.RegisterPrefab("Features/HeliProjector", () => Model(null, "HeliProjector", Vector3.zero, "Untagged"));
+		Engine.RegisterPrefab("Features/magnet", () => Model(null, "magnet", Vector3.zero));
+		Engine.RegisterPrefab("Features/skidmark", () => Model(null, "skidmark", Vector3.one * -100f));
+		Engine.RegisterPrefab("Features/HeliProjector", () => Model(null, "HeliProjector", Vector3.zero));
 
 		// Where the items go: children at lane centres, relative to where the controllers place each structure.
 		int[][] blockades = { new[] { 0, 1, 2 }, new[] { 2, 3, 4 }, new[] { 3, 4, 5 } };
@@ -256,7 +258,7 @@ public static partial class GameStart
 	/// <summary>
 	/// A visible model with a tag.
 	/// </summary>
-	static GameObject Model(Transform parent, string name, Vector3 localPosition, string tag)
+	static GameObject Model(Transform parent, string name, Vector3 localPosition, string tag = "Untagged")
 	{
 		GameObject go = Part(parent, name, localPosition);
 		go.tag = tag;
