@@ -71,7 +71,7 @@ public class CivilCarsController : MonoBehaviour
 
     public void Restart()
     {
-        StopSpawn();
+        StartCoroutine(StopSpawn());
         for (int i = 0; i < civilCars.Count; i--, i++)
         {
             DeleteCarNow(civilCars[i]);

@@ -104,7 +104,7 @@ public class HummerController : MonoBehaviour
 
 		gameObject.transform.position = startPos;
 
-		if (Physics.Raycast(new Vector3(startPos.x - 3, startPos.y + 0.5f, startPos.z), Vector3.right, 6, 12))
+		if (Physics.Raycast(new Vector3(startPos.x - 3, startPos.y + 0.5f, startPos.z), Vector3.right, 6, 1 << 12))
 			startPos.x -= 4;
 
 		gameObject.transform.position = startPos;

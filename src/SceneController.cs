@@ -489,7 +489,7 @@ public class SceneController : MonoBehaviour
 		//Just as new game, game date
 		heliCtrl.Restart(); 
 		playerCtrl.Restart();	
-		ParticlesController.instance.Reset();
+		StartCoroutine(ParticlesController.instance.Reset());
 		
 		//resets coins and HP
 		coinsCtrl.Reset();
