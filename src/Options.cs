@@ -29,6 +29,7 @@ public class Options : PanelController
        
         music.sliderValue = MusicManager.Instance.MusicVolume;
         sound.sliderValue = MusicManager.Instance.SoundVolume;
+        buttonsCheck.isChecked = DataFile.Instance.ButtonsVisible;
 
         UpdateControlsLabel();
     }

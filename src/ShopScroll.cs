@@ -122,6 +122,7 @@ public class ShopScroll : PanelController {
 				{
 					if(DataFile.instance.TotalCoins >= carPrices[i])
 					{
+						DataFile.instance.SetCarBought(i);
 						ChallengesManager.Instance.CheckChallengesShop("CarBought");
 						if(i == 7)
 							ChallengesManager.Instance.CheckChallengesShop("BestCar");
@@ -130,7 +131,6 @@ public class ShopScroll : PanelController {
 							ChallengesManager.Instance.CheckChallengesShop("NitroCar");
 							
 						DataFile.instance.TotalCoins -= carPrices[i];
-						DataFile.instance.SetCarBought(i);
 						DataFile.instance.SelectedCar = i;
 						SwitchCar(i);
 					}

@@ -57,7 +57,12 @@ namespace UnityEngine
 		{
 			int frames = Math.Max(1, (int)Math.Round(seconds / 0.02f));
 			for (int i = 0; i < frames; i++)
+			{
 				Frame();
+				// while a web request is out, game time passes in real time, as on a device
+				if (WWW.Busy)
+					System.Threading.Thread.Sleep(20);
+			}
 		}
 
 		internal static void Register(GameObject go)

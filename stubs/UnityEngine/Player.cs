@@ -236,7 +236,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// The screen as text: every active label with its text, then every active button.
+		/// The screen as text: every active label with its text, slider with its value, checkbox with its state and
+		/// fading widget, then every active button.
 		/// </summary>
 		static void Show()
 		{
@@ -249,6 +250,15 @@ namespace UnityEngine
 				UILabel label = go.GetComponent<UILabel>();
 				if (label != null && label.enabled)
 					Console.WriteLine("label " + PathOf(go.transform) + ": " + label.text.Replace("\r", "").Replace("\n", " "));
+				UISlider slider = go.GetComponent<UISlider>();
+				if (slider != null)
+					Console.WriteLine("slider " + PathOf(go.transform) + ": " + slider.sliderValue.ToString("0.00", CultureInfo.InvariantCulture));
+				UICheckbox checkbox = go.GetComponent<UICheckbox>();
+				if (checkbox != null)
+					Console.WriteLine("checkbox " + PathOf(go.transform) + ": " + (checkbox.isChecked ? "on" : "off"));
+				TweenAlpha fade = go.GetComponent<TweenAlpha>();
+				if (fade != null && fade.enabled)
+					Console.WriteLine("fading " + PathOf(go.transform));
 				if (IsButton(go))
 					buttons.Add("button " + PathOf(go.transform));
 			}
