@@ -71,7 +71,7 @@ namespace UnityEngine
 			clone.transform.position = position;
 			clone.transform.rotation = rotation;
 			foreach (var pair in map)
-				if (pair.Value is Component c)
+				if (pair.Value is Component c && !(c is Transform))
 					RemapFields(c, map);
 			Engine.Wake(clone);
 			return original is Component ? map[original] : clone;
