@@ -21,7 +21,7 @@ namespace Game.Tests
 		/// </summary>
 		public string Proxy = "http://127.0.0.1:9";
 
-		public string Run(string script, int seed = 7, string screen = "720x1280")
+		public string Run(string script, int seed = 7, string screen = "720x1280", string entry = "Example.dll")
 		{
 			string scriptFile = Path.Combine(dir, "script.txt");
 			File.WriteAllText(scriptFile, script.Replace("; ", "\n") + "\nquit\n");
@@ -34,7 +34,7 @@ namespace Game.Tests
 			start.Environment["HTTP_PROXY"] = Proxy;
 			start.Environment["HTTPS_PROXY"] = Proxy;
 			start.Environment["NO_PROXY"] = "";
-			foreach (string a in new[] { Path.Combine(AppContext.BaseDirectory, "Example.dll"), "--seed", seed.ToString(), "--prefs", PrefsFile, "--screen", screen, scriptFile })
+			foreach (string a in new[] { Path.Combine(AppContext.BaseDirectory, entry), "--seed", seed.ToString(), "--prefs", PrefsFile, "--screen", screen, scriptFile })
 				start.ArgumentList.Add(a);
 			using (Process p = Process.Start(start))
 			{
