@@ -212,6 +212,7 @@ public class ChallengesManager
         {
             if ((!activeChallanges[i].Status) && activeChallanges[i].CheckConditions())
             {
+                ShowChallengeWin(activeChallanges[i]);
             }
         }
         RefreshChallenges();

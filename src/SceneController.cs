@@ -634,7 +634,7 @@ public class SceneController : MonoBehaviour
 	/// </summary>
 	public void SecondChance()
 	{
-		if (DataFile.instance.SecondChances == 0)
+		if (secondChance)
         {
 		    DataFile.instance.TotalCoins -= 300;
 			MenuController.Instance.HUD.ShowSecondChance(false);
