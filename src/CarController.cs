@@ -228,7 +228,7 @@ public class CarController : MonoBehaviour {
 		{
 			DataFile.instance.QuickStarts--;
 			Destroy(playerCtrl.pAI); 
-			playerCtrl.gameObject.AddComponent("PlayerQuickStartAI");
+			playerCtrl.pAI = playerCtrl.gameObject.AddComponent("PlayerQuickStartAI") as PlayerAI;
 			playerCtrl.QuickStart = true;
 		}	
 

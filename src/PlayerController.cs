@@ -353,11 +353,12 @@ public class PlayerController : MonoBehaviour {
 		deltaTime = Time.deltaTime;
 		
 		
-		// Before the start, or during a quick start, input is ignored and nitro cannot be
-		// requested. The quick start ends, and full control begins, once the scene distance passes
+		// Before the start, or during a quick start, the AI steers and nitro cannot be requested.
+		// The quick start ends, and full control begins, once the scene distance passes
 		// quickStartDist.
 		if(preStart || quickStart){
 			isBoost = false;
+			hVal = pAI.GetInput();
 			if(quickStartDist < sceneController.Distance){
 				quickStart = false;
 				
@@ -415,7 +416,7 @@ public class PlayerController : MonoBehaviour {
 			// frame.
 			carPosition.z = Mathf.Lerp(transform.position.z, snapLane ,snapSpeed) - transform.position.z;
 			
-			if(carPosition.z + transform.position.z == snapLane )
+			if(transform.position.z == snapLane )
 				isSnapped = true;
 		}else if(hVal != 0 && isSnapped){
 			isSnapped = false;

@@ -5,6 +5,7 @@ public class PlayerQuickStartAI : PlayerAI {
 
 	// Use this for initialization
 	void Start () {
+		StartCoroutine(CheckCollision());
 	}
 	
 	CarState GetRandomState()

@@ -236,8 +236,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// The screen as text: every active label with its text, slider with its value, checkbox with its state and
-		/// fading widget, then every active button.
+		/// The screen as text: every active label with its text, slider with its value, checkbox with its state,
+		/// filled sprite with its fill and fading widget, then every active button.
 		/// </summary>
 		static void Show()
 		{
@@ -256,6 +256,9 @@ namespace UnityEngine
 				UICheckbox checkbox = go.GetComponent<UICheckbox>();
 				if (checkbox != null)
 					Console.WriteLine("checkbox " + PathOf(go.transform) + ": " + (checkbox.isChecked ? "on" : "off"));
+				UIFilledSprite filled = go.GetComponent<UIFilledSprite>();
+				if (filled != null)
+					Console.WriteLine("filled " + PathOf(go.transform) + ": " + filled.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
 				TweenAlpha fade = go.GetComponent<TweenAlpha>();
 				if (fade != null && fade.enabled)
 					Console.WriteLine("fading " + PathOf(go.transform));
