@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Globalization;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -14,22 +15,10 @@ namespace Game.Tests
 		const string Die = "wait 8.5";
 		const string Panel = "MenuController/ChallengesPanel/Anchor/";
 
-		/// <summary>The screens printed by each "show", in order.</summary>
-		static string[] Screens(string output)
-		{
-			var screens = new List<string>();
-			foreach (Match m in Regex.Matches(output, "--- screen ---(.*?)--- end ---", RegexOptions.Singleline))
-				screens.Add(m.Groups[1].Value);
-			return screens.ToArray();
-		}
-
 		/// <summary>The x of each "where NAME", in order.</summary>
 		static List<float> Xs(string output, string name)
 		{
-			var xs = new List<float>();
-			foreach (Match m in Regex.Matches(output, "where " + Regex.Escape(name) + " \\((\\S+),"))
-				xs.Add(float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture));
-			return xs;
+			return Host.Where(output, name).Select(p => p[0]).ToList();
 		}
 
 		static void Clean(string output)
@@ -62,7 +51,7 @@ namespace Game.Tests
 				string output = host.Run("wait 8; click start; " + Die + "; show; click HUD/secondChance; wait 1; show; wait 12; show; "
 					+ "click tryAgain; " + Die + "; show; wait 4; show; click tryAgain; " + Die + "; click HUD/secondChance; wait 12; show");
 				Clean(output);
-				string[] s = Screens(output);
+				string[] s = Host.Screens(output);
 				Assert.Contains("secondChance/useLabel: Use second chance", s[0]);
 				Assert.Contains("button MenuController/HUD/secondChance", s[0]);
 				Assert.Contains("HUD/hp: 0", s[0]);
@@ -90,7 +79,7 @@ namespace Game.Tests
 					+ again + again + again + again + "show; click GoToUpgrades; wait 1; show; click ShopScroll/Back; click Shop/Back; wait 8; "
 					+ "click start; wait 12; " + again + again + again + again + "show; click Cancel; wait 1; show");
 				Clean(output);
-				string[] s = Screens(output);
+				string[] s = Host.Screens(output);
 				Assert.Contains("Awarded 100 coins - alive", output);
 				Assert.Contains("Awarded 100 coins - dead", output);
 				string best = Host.Label(s[0], "TryAgain/distance");
@@ -121,7 +110,7 @@ namespace Game.Tests
 				string output = host.Run("wait 8; click start; wait 10; click friendGC; click TryAgain/shop; wait 1; show; click Shop/Back; wait 8; show; "
 					+ "click start; wait 10; click TryAgain/Menu; wait 1; show; click start; wait 10; click TryAgain/tryAgain; wait 0.5; show");
 				Clean(output);
-				string[] s = Screens(output);
+				string[] s = Host.Screens(output);
 				Assert.Contains("Heyzap: would show leaderboard leaderboard_distance", output);
 				Assert.Contains("button MenuController/Shop/buyCars", s[0]);
 				Assert.Contains("button MenuController/MainMenu/start", s[1]);
@@ -141,7 +130,7 @@ namespace Game.Tests
 				string output = host.Run("wait 8; click start; wait 3; click pause; where Player; wait 5; where Player; show; "
 					+ "click Pause/Continue; wait 1; show; click pause; click Pause/Menu; wait 2; show");
 				Clean(output);
-				string[] s = Screens(output);
+				string[] s = Host.Screens(output);
 				List<float> player = Xs(output, "Player");
 				Assert.Equal(player[0], player[1]);
 				int paused = int.Parse(Host.Label(s[0], "Pause/distance").Replace("m", ""));
@@ -170,7 +159,7 @@ namespace Game.Tests
 
 				string second = host.Run("wait 8; show; click start; wait 4; show; wait 14; click TryAgain/shop; click buyUpgrades; wait 1; click upgrades0; wait 0.5; show");
 				Clean(second);
-				string[] s = Screens(second);
+				string[] s = Host.Screens(second);
 				Assert.Equal("Make 20000 meters in the game (44 to go).", Host.Label(s[0], "Challenge1/description"));
 				Assert.Equal("Buy any car upgrade.", Host.Label(s[0], "Challenge3/description"));
 				Assert.Equal("Make 20000 meters in the game.", Host.Label(s[1], "ChallengeCompleted/challenge/description"));

@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Linq;
 using System.Diagnostics;
 using System.IO;
 using System.Text.RegularExpressions;
@@ -66,6 +68,23 @@ namespace Game.Tests
 			int screen = output.LastIndexOf("--- screen ---");
 			Match m = Regex.Match(output.Substring(Math.Max(0, screen)), "label (\\S*/)?" + Regex.Escape(path) + ": (.*)");
 			return m.Success ? m.Groups[2].Value.Trim() : null;
+		}
+
+		/// <summary>
+		/// The screens printed by each "show", in order.
+		/// </summary>
+		public static string[] Screens(string output)
+		{
+			return Regex.Matches(output, "--- screen ---(.*?)--- end ---", RegexOptions.Singleline).Select(m => m.Groups[1].Value).ToArray();
+		}
+
+		/// <summary>
+		/// Each "where" of an object, in order, as x, y, z.
+		/// </summary>
+		public static float[][] Where(string output, string name)
+		{
+			return Regex.Matches(output, "where " + Regex.Escape(name) + " \\((\\S+), (\\S+), (\\S+)\\)")
+				.Select(m => new[] { 1, 2, 3 }.Select(i => float.Parse(m.Groups[i].Value, CultureInfo.InvariantCulture)).ToArray()).ToArray();
 		}
 
 		public void Dispose()

@@ -19,15 +19,6 @@ namespace Game.Tests
 		const string Options = "MenuController/Options/";
 		const string Scroll = "MenuController/ShopScroll/Scroll/";
 
-		/// <summary>The screens printed by each "show", in order.</summary>
-		static string[] Screens(string output)
-		{
-			var screens = new List<string>();
-			foreach (Match m in Regex.Matches(output, "--- screen ---(.*?)--- end ---", RegexOptions.Singleline))
-				screens.Add(m.Groups[1].Value);
-			return screens.ToArray();
-		}
-
 		/// <summary>Every saved pref as the prefs file holds it.</summary>
 		static Dictionary<string, string> Prefs(Host host)
 		{
@@ -53,7 +44,7 @@ namespace Game.Tests
 			{
 				string output = host.Run("wait 8; click options; wait 1; show; click controls; show; click controls; show; click controls; show; "
 					+ "check buttonsCheck; slide music 0.3; slide sound 0.7; click Back; wait 1; show; click start; wait 1; show");
-				string[] s = Screens(output);
+				string[] s = Host.Screens(output);
 				Assert.Contains("controlsLabel: Buttons", s[0]);
 				Assert.Contains("checkbox " + Options + "buttonsCheck: on", s[0]);
 				Assert.Contains("controlsLabel: Accelerometer", s[1]);
@@ -82,7 +73,7 @@ namespace Game.Tests
 			{
 				host.SetPrefs("FirstExecution=1; ButtonsVisible=0");
 				string output = host.Run("wait 8; click options; wait 1; show; check buttonsCheck; click Back; wait 1; click start; wait 1; show");
-				string[] s = Screens(output);
+				string[] s = Host.Screens(output);
 				Assert.Contains("checkbox " + Options + "buttonsCheck: off", s[0]);
 				Assert.Contains("Buttons state: True", output);
 				Assert.Contains("button MenuController/HUD/leftButton", s[1]);
@@ -100,7 +91,7 @@ namespace Game.Tests
 					+ "click buyPowerUps; wait 1; where ShopScroll/Scroll; click Back; click buyUpgrades; wait 1; where ShopScroll/Scroll; click Back; "
 					+ "click buyCoins; wait 1; where ShopScroll/Scroll; click Back; click buyGames; wait 1; where ShopScroll/Scroll; click Back; "
 					+ "wait 1; show; click Back; wait 1; show");
-				string[] s = Screens(output);
+				string[] s = Host.Screens(output);
 				foreach (string b in new[] { "Back", "buyCars", "buyPowerUps", "buyUpgrades", "buyCoins", "buyGames" })
 					Assert.Contains("button MenuController/Shop/" + b, s[0]);
 				Assert.Contains("button " + Scroll + "cars1", s[1]);
@@ -124,7 +115,7 @@ namespace Game.Tests
 				host.SetPrefs("TotalCoins=7000; Challenge1=36; Challenge2=13; Challenge3=12");
 				string output = host.Run("wait 8; click shop; click buyCars; wait 1; click cars1; wait 1; click cars2; wait 1; show; where Player/player_car_03; "
 					+ "click cars3; wait 1; show; click cars0; wait 1; show; where Player/player_car_01");
-				string[] s = Screens(output);
+				string[] s = Host.Screens(output);
 				Assert.Equal("0", Host.Label(s[0], "ShopScroll/coins"));
 				Assert.Equal("Collect 3 cars. (0 to go)", Host.Label(s[0], "ChallengeCompleted/challenge/description"));
 				Assert.DoesNotContain(Scroll + "cars2", s[0]);
@@ -151,7 +142,7 @@ namespace Game.Tests
 					+ "click upgrades0; click upgrades1; click upgrades2; click upgrades3; click upgrades6; click upgrades9; click upgrades12; wait 1; show; "
 					+ "click Back; click buyPowerUps; wait 1; click powerUps0; click powerUps1; click powerUps2; click powerUps3; "
 					+ "click powerUps4; click powerUps5; click powerUps6; click powerUps7; wait 1; show");
-				string[] s = Screens(output);
+				string[] s = Host.Screens(output);
 				Assert.Equal("30000", Host.Label(s[0], "ShopScroll/coins"));
 				Assert.Contains("button " + Scroll + "upgrades1", s[0]);
 				foreach (int i in new[] { 0, 1, 2, 3, 6, 9, 12 })
@@ -172,7 +163,7 @@ namespace Game.Tests
 				host.SetPrefs("TotalCoins=60000; Challenge1=1; Challenge2=2; Challenge3=3");
 				string output = host.Run("wait 8; click shop; click buyCoins; wait 1; click coinsBuy0; click coinsBuy1; click coinsBuy2; click coinsBuy3; wait 1; show; "
 					+ "click coinsBuy4; wait 1; click coinsBuy5; wait 1; show; click Back; click buyGames; wait 1; click games0; click games1; wait 1");
-				string[] s = Screens(output);
+				string[] s = Host.Screens(output);
 				foreach (string pack in new[] { "str_coins", "str_coins_2", "str_coins_3", "str_coins_4" })
 					Assert.Contains("purchaseCancelledEvent: " + pack + ",", output);
 				Assert.Equal("60000", Host.Label(s[0], "ShopScroll/coins"));
@@ -193,7 +184,7 @@ namespace Game.Tests
 			{
 				string output = host.Run("wait 8; where likeUs/likeSprite; click likeUs; wait 1; show; where likeUs/FbSprite; where likeUs/likeSprite; "
 					+ "click likeUs; wait 1; show; click games; wait 2; click gameCenter; wait 1");
-				string[] s = Screens(output);
+				string[] s = Host.Screens(output);
 				Assert.Contains("OpenURL http://www.facebook.com/pages/ExampleStudio/000000000000000", output);
 				Assert.Equal("500", Host.Label(s[0], "MainMenu/coins"));
 				Assert.Matches("where likeUs/likeSprite \\(", output);
@@ -245,7 +236,7 @@ namespace Game.Tests
 				{
 					host.Proxy = "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port;
 					string output = host.Run("wait 8; show; click weldedex; wait 2; show");
-					string[] s = Screens(output);
+					string[] s = Host.Screens(output);
 					Assert.Contains("fading MenuController/MainMenu/weldedex", s[0]);
 					Assert.Contains("OpenURL http://studio.example/news/", output);
 					Assert.DoesNotContain("fading MenuController/MainMenu/weldedex", s[1]);
@@ -277,7 +268,7 @@ namespace Game.Tests
 				string second = host.Run("wait 8; show; where likeUs/FbSprite; click options; wait 1; show; click Back; wait 1; "
 					+ "click shop; click buyCars; wait 1; show; where Player/player_car_03; click Back; click buyUpgrades; wait 1; show; click Back; click Back; wait 1; "
 					+ "click start; wait 1; show; wait 3; click pause; wait 1; show");
-				string[] s = Screens(second);
+				string[] s = Host.Screens(second);
 				Assert.Equal(saved["TotalCoins"], Host.Label(s[0], "MainMenu/coins"));
 				Assert.DoesNotContain("AdMob: banner", second);
 				Assert.Matches("where likeUs/FbSprite \\(", second);

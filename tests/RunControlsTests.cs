@@ -15,19 +15,6 @@ namespace Game.Tests
 		const string NitroPush = "MenuController/HUD/nitroSide/nitroPush";
 		const float FirstLane = 22.80f, StartLane = 27.76f, LastLane = 35.20f;
 
-		/// <summary>The screens printed by each "show", in order.</summary>
-		static string[] Screens(string output)
-		{
-			return Regex.Matches(output, "--- screen ---(.*?)--- end ---", RegexOptions.Singleline).Select(m => m.Groups[1].Value).ToArray();
-		}
-
-		/// <summary>Each "where" of an object, in order, as x, y, z.</summary>
-		static float[][] Where(string output, string name)
-		{
-			return Regex.Matches(output, "where " + Regex.Escape(name) + " \\((\\S+), (\\S+), (\\S+)\\)")
-				.Select(m => new[] { Number(m.Groups[1].Value), Number(m.Groups[2].Value), Number(m.Groups[3].Value) }).ToArray();
-		}
-
 		/// <summary>The nitro bar's fill on a screen.</summary>
 		static float Nitro(string screen)
 		{
@@ -52,9 +39,9 @@ namespace Game.Tests
 			using (var host = new Host())
 			{
 				string output = host.Run("wait 7; where Player; wait 1; where Player; show; click start; wait 0.5; show; wait 3; show; wait 1; show");
-				float[][] player = Where(output, "Player");
+				float[][] player = Host.Where(output, "Player");
 				Assert.True(player[1][0] > player[0][0] + 10, "the car drives before the start");
-				string[] s = Screens(output);
+				string[] s = Host.Screens(output);
 				Assert.Contains("button MenuController/MainMenu/start", s[0]);
 				Assert.DoesNotContain("MainMenu", s[1]);
 				Assert.Contains("button MenuController/HUD/pause", s[1]);
@@ -70,7 +57,7 @@ namespace Game.Tests
 
 				// Hints already seen three times stay away.
 				host.SetPrefs("ButtonTutorial=3; NitroTutorial=3");
-				s = Screens(host.Run("wait 8; click start; wait 0.5; show; wait 3; show"));
+				s = Host.Screens(host.Run("wait 8; click start; wait 0.5; show; wait 3; show"));
 				Assert.DoesNotContain("TutorialsPanel", s[0]);
 				Assert.NotEqual("Swipe up to use nitro!", Host.Label(s[1], "HUD/bonusLabel"));
 				Assert.Equal(3, host.Pref("ButtonTutorial"));
@@ -93,12 +80,12 @@ namespace Game.Tests
 				Assert.Equal(0, host.Pref("QuickStart"));
 
 				// The quick start's AI changes lanes with no input and runs at the turbo speed until 800 m.
-				float[][] player = Where(output, "Player");
+				float[][] player = Host.Where(output, "Player");
 				Assert.True(player.Take(6).Select(p => Lane(p[2])).Distinct().Count() >= 3);
 				Assert.InRange(player[1][0] - player[0][0], 110, 130);
 
 				// Level 1's three tiles in a row, the car on the first: each passed tile is placed ahead again.
-				float[][][] tiles = { Where(output, "1_1"), Where(output, "1_2"), Where(output, "1_3") };
+				float[][][] tiles = { Host.Where(output, "1_1"), Host.Where(output, "1_2"), Host.Where(output, "1_3") };
 				for (int i = 0; i < 5; i++)
 				{
 					float[] x = tiles.Select(t => t[i][0]).OrderBy(v => v).ToArray();
@@ -109,7 +96,7 @@ namespace Game.Tests
 				Assert.True(tiles.All(t => t[4][0] > t[0][0]), "every tile moved forward");
 
 				// An empty tank gives no boost: the car keeps the base speed.
-				string[] s = Screens(output);
+				string[] s = Host.Screens(output);
 				Assert.Equal(0f, Nitro(s[0]));
 				Assert.InRange(player[9][0] - player[8][0], 18, 24);
 
@@ -130,8 +117,8 @@ namespace Game.Tests
 				host.SetPrefs("ControlsType=0");
 				string output = host.Run("wait 8; click start; wait 0.5; show; where Player; touch 100 100 0.24; where Player; wait 2; where Player; "
 					+ "touch 600 600 0.5; where Player; touch 600 100 1.2; where Player");
-				Assert.NotNull(Host.Label(Screens(output)[0], "TutorialsPanel/button"));
-				float[] z = Where(output, "Player").Select(p => p[2]).ToArray();
+				Assert.NotNull(Host.Label(Host.Screens(output)[0], "TutorialsPanel/button"));
+				float[] z = Host.Where(output, "Player").Select(p => p[2]).ToArray();
 				Near(StartLane, z[0]);
 				Assert.True(z[1] > z[0] + 2, "a touch low on the left half steers left");
 				Near(30.24f, z[2]);
@@ -140,16 +127,16 @@ namespace Game.Tests
 
 				host.SetPrefs("ControlsType=2");
 				output = host.Run("wait 8; click start; wait 0.5; show; where Player; swipe -200 0; wait 2; where Player; swipe 200 0; wait 2; where Player");
-				Assert.NotNull(Host.Label(Screens(output)[0], "TutorialsPanel/swipe"));
-				z = Where(output, "Player").Select(p => p[2]).ToArray();
+				Assert.NotNull(Host.Label(Host.Screens(output)[0], "TutorialsPanel/swipe"));
+				z = Host.Where(output, "Player").Select(p => p[2]).ToArray();
 				Near(30.24f, z[1]);
 				Near(StartLane, z[2]);
 
 				host.SetPrefs("ControlsType=1");
 				output = host.Run("wait 8; click start; wait 0.5; show; where Player; tilt 0.8 0 -0.6; wait 0.5; where Player; tilt 0 -0.5 -0.8; wait 0.5; where Player; "
 					+ "tilt 0 0 -1; wait 3; where Player; tilt 0 0.8 -0.6; wait 1.5; where Player");
-				Assert.NotNull(Host.Label(Screens(output)[0], "TutorialsPanel/accelerometer"));
-				z = Where(output, "Player").Select(p => p[2]).ToArray();
+				Assert.NotNull(Host.Label(Host.Screens(output)[0], "TutorialsPanel/accelerometer"));
+				z = Host.Where(output, "Player").Select(p => p[2]).ToArray();
 				Near(z[0], z[1], 0.005f);
 				Assert.True(z[2] < z[0] - 2, "tilting along the Android axis steers right");
 				Near(25.28f, z[3]);
@@ -163,8 +150,8 @@ namespace Game.Tests
 			using (var host = new Host())
 			{
 				string output = host.Run("wait 8; click start; wait 0.5; show; swipe 0 300; where Player; wait 1; where Player; wait 2; show; wait 3; show");
-				string[] s = Screens(output);
-				float[][] player = Where(output, "Player");
+				string[] s = Host.Screens(output);
+				float[][] player = Host.Where(output, "Player");
 				Assert.Equal(1f, Nitro(s[0]));
 				Assert.Contains("fading MenuController/HUD/nitroSide/nitroGlow", s[0]);
 				Assert.True(player[1][0] - player[0][0] > 25, "boosted well past the base 15 a second");
@@ -175,8 +162,8 @@ namespace Game.Tests
 				host.SetPrefs("NitroLevel=2");
 				output = host.Run("wait 8; click start; wait 0.5; press " + NitroPush + "; wait 0.26; where Player; wait 1; where Player; release " + NitroPush + "; "
 					+ "wait 2; show; wait 3; show");
-				s = Screens(output);
-				player = Where(output, "Player");
+				s = Host.Screens(output);
+				player = Host.Where(output, "Player");
 				Assert.True(player[1][0] - player[0][0] > 25, "holding the button boosts");
 				Assert.InRange(Nitro(s[0]), 0.6f, 0.7f);
 				Assert.InRange(Nitro(s[1]), 0.25f, 0.35f);
@@ -191,21 +178,21 @@ namespace Game.Tests
 				host.SetPrefs("TotalCoins=700");
 				string output = host.Run("wait 8; click start; show; click buyHP; click buyCoinMultiplier; click buyMagnet; show; "
 					+ "where Player; where magnet(Clone); wait 4; where Player; where magnet(Clone)");
-				string[] s = Screens(output);
+				string[] s = Host.Screens(output);
 				foreach (string buy in new[] { "buyHP", "buyCoinMultiplier", "buyMagnet" })
 				{
 					Assert.Contains("button MenuController/HUD/quickBuy/" + buy, s[0]);
 					Assert.DoesNotContain(buy, s[1]);
 				}
 				Assert.Equal(0, host.Pref("TotalCoins"));
-				float[][] player = Where(output, "Player"), magnet = Where(output, "magnet(Clone)");
+				float[][] player = Host.Where(output, "Player"), magnet = Host.Where(output, "magnet(Clone)");
 				Assert.Equal(2, magnet.Length);
 				for (int i = 0; i < 2; i++)
 					Assert.Equal(player[i], magnet[i]);
 
 				// 150 coins and a magnet in stock: only HP is offered, and only for three seconds.
 				host.SetPrefs("TotalCoins=150; Magnet=1");
-				s = Screens(host.Run("wait 8; click start; show; wait 3.1; show"));
+				s = Host.Screens(host.Run("wait 8; click start; show; wait 3.1; show"));
 				Assert.Contains("button MenuController/HUD/quickBuy/buyHP", s[0]);
 				Assert.DoesNotContain("buyCoinMultiplier", s[0]);
 				Assert.DoesNotContain("buyMagnet", s[0]);
@@ -223,8 +210,8 @@ namespace Game.Tests
 				for (int i = 0; i < 12; i++)
 					script += "; wait 1; where Player";
 				string output = host.Run(script);
-				Assert.Contains("button MenuController/MainMenu/start", Screens(output)[0]);
-				float[][] player = Where(output, "Player");
+				Assert.Contains("button MenuController/MainMenu/start", Host.Screens(output)[0]);
+				float[][] player = Host.Where(output, "Player");
 				Assert.True(player.Select(p => Lane(p[2])).Distinct().Count() >= 2, "the AI changes lanes with no input");
 				Assert.All(player, p => Assert.InRange(p[2], FirstLane, LastLane));
 			}
