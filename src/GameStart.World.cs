@@ -30,6 +30,8 @@ public static partial class GameStart
 		player.layer = 2;
 		PlayerController playerCtrl = player.AddComponent<PlayerController>();
 		playerCtrl.nitroFull = Clip("PlayerCars/nitro_full");
+		// A scratch tops the nitro tank up by a tenth of the base tank (NitroAttribute.boostCapacity 300).
+		playerCtrl.boostScratchBonus = 30;
 		CarController carCtrl = player.AddComponent<CarController>();
 		carCtrl.quickStartDistance = 200;
 		carCtrl.scratchSounds.Add(Clip("PlayerCars/scratch_01"));
@@ -80,6 +82,9 @@ public static partial class GameStart
 
 		MapTileController maps = new GameObject("Maps").AddComponent<MapTileController>();
 		maps.levelProbabilities.Add(new MapTileController.ProbabilitySetup());
+		// One tunnel tile (Levels/!ART_LEVEL_02): a second tunnel part would reuse it, and the road after the
+		// tunnel would start a tile short, with the blockade behind the car.
+		maps.tunnelParts = 1;
 
 		// Lanes 0 to 3 drive along with the player, slowest first; lanes 4 and 5 come towards it.
 		CivilCarsController cars = new GameObject("Traffic").AddComponent<CivilCarsController>();

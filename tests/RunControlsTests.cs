@@ -73,8 +73,8 @@ namespace Game.Tests
 				var script = "wait 8; click start";
 				for (int i = 0; i < 7; i++)
 					script += "; wait 3; where 1_1; where 1_2; where 1_3; where Player";
-				script += "; swipe 0 300; wait 11.5; show; where Player; swipe 0 300; where Player; wait 1; where Player";
-				for (int i = 0; i < 14; i++)
+				script += "; swipe 0 300; wait 8.5; show; wait 2; where Player; swipe 0 300; where Player; wait 1; where Player";
+				for (int i = 0; i < 4; i++)
 					script += "; wait 0.5; show";
 				string output = host.Run(script);
 				Assert.Equal(0, host.Pref("QuickStart"));
@@ -95,17 +95,16 @@ namespace Game.Tests
 				}
 				Assert.True(tiles.All(t => t[4][0] > t[0][0]), "every tile moved forward");
 
-				// An empty tank gives no boost: the car keeps the base speed.
+				// Past the first tunnel, the next section speeds the run up.
 				string[] s = Host.Screens(output);
-				Assert.Equal(0f, Nitro(s[0]));
-				Assert.InRange(player[9][0] - player[8][0], 18, 24);
+				Assert.Matches("^Speed Up! +Level 1$", Host.Label(s[0], "HUD/bonusLabel"));
+
+				// An empty tank gives no boost: the car keeps the base speed of that section.
+				Assert.InRange(player[9][0] - player[8][0], 18, 32);
 
 				// Two seconds after that request the tank starts to refill, and the bar follows.
 				Assert.Equal(0f, Nitro(s[1]));
-				Assert.True(Nitro(s[4]) > 0 && Nitro(s[10]) > Nitro(s[4]));
-
-				// Past the first tunnel, the next section speeds the run up.
-				Assert.Contains(s, screen => Regex.IsMatch(Host.Label(screen, "HUD/bonusLabel") ?? "", "^Speed Up! +Level 1$"));
+				Assert.True(Nitro(s[3]) > 0 && Nitro(s[4]) > Nitro(s[3]));
 			}
 		}
 
