@@ -19,20 +19,6 @@ namespace Game.Tests
 		const string ToSecondSection = "wait 8; click start; wait 23; swipe 0 300; wait 11.5";
 		static readonly string[] ScratchMsg = { "Scratch!", "Ouch!", "Careful!" };
 
-		static List<float[]> Where(string output, string name)
-		{
-			var found = new List<float[]>();
-			foreach (Match m in Regex.Matches(output, "where " + Regex.Escape(name) + " \\((\\S+), (\\S+), (\\S+)\\)"))
-				found.Add(new[] { 1, 2, 3 }.Select(i => float.Parse(m.Groups[i].Value, CultureInfo.InvariantCulture)).ToArray());
-			return found;
-		}
-
-		/// <summary>Each "show" in order, as text that Host.Label reads.</summary>
-		static List<string> Screens(string output)
-		{
-			return Regex.Matches(output, "--- screen ---.*?--- end ---", RegexOptions.Singleline).Select(m => m.Value).ToList();
-		}
-
 		static string Hud(string screen, string label) { return Host.Label(screen, "HUD/" + label); }
 
 		static float Nitro(string screen)
@@ -56,16 +42,16 @@ namespace Game.Tests
 				Assert.DoesNotContain("Exception", output);
 
 				// The stocked magnet starts with the run: its model shows by the car for five seconds, and the stock is spent.
-				Assert.Single(Where(output, "magnet(Clone)"));
+				Assert.Single(Host.Where(output, "magnet(Clone)"));
 				Assert.Contains("where magnet(Clone): not found", output);
 				Assert.Equal(0, host.Pref("Magnet"));
 
 				// The magnet pulls in all three lanes of the coin line: 30 coins, each paying 1 + 0.5 (magnet level 2) + 0.25 (car 6).
-				List<string> s = Screens(output);
+				string[] s = Host.Screens(output);
 				Assert.Equal("52", Hud(s[0], "coins"));
 
 				// The 50 coins fly ahead of the car; caught with nitro, they pay 50 x 1.75 with "Extra Coins!".
-				List<float[]> bonus = Where(output, "50_coins"), car = Where(output, "Player");
+				float[][] bonus = Host.Where(output, "50_coins"), car = Host.Where(output, "Player");
 				Assert.True(bonus[0][0] > car[0][0] && bonus[1][0] > car[1][0]);
 				Assert.InRange(bonus[1][0] - bonus[0][0], 15, 20);
 				Assert.Equal("Extra Coins!", Hud(s[1], "bonusLabel"));
@@ -82,7 +68,7 @@ namespace Game.Tests
 				host.SetPrefs(Stocked + "; Challenge1=1");
 				string output = host.Run("wait 8; click start; wait 9; where OilSpill; where skidmark(Clone); where Player; wait 1; where skidmark(Clone); where Player; "
 					+ "wait 4; where skidmark(Clone); where Player; wait 2; where skidmark(Clone); where Player", seed: 22);
-				List<float[]> oil = Where(output, "OilSpill"), marks = Where(output, "skidmark(Clone)"), car = Where(output, "Player");
+				float[][] oil = Host.Where(output, "OilSpill"), marks = Host.Where(output, "skidmark(Clone)"), car = Host.Where(output, "Player");
 				Assert.Equal(-100f, marks[0][1]);
 				Assert.InRange(oil[0][0], car[0][0], car[1][0]);
 				for (int i = 1; i <= 2; i++)
@@ -108,7 +94,7 @@ namespace Game.Tests
 				Assert.Equal(new[] { false, true, false }, Regex.Matches(output, "where slots(: not found)?").Select(m => m.Groups[1].Value == "").ToArray());
 
 				// Seed 13 rolls "Fast Start +1": the quick start used at the start is back in stock.
-				Assert.Equal("Fast Start +1", Hud(Screens(output)[0], "bonusLabel"));
+				Assert.Equal("Fast Start +1", Hud(Host.Screens(output)[0], "bonusLabel"));
 				Assert.Equal(1, host.Pref("QuickStart"));
 			}
 		}
@@ -123,12 +109,12 @@ namespace Game.Tests
 				for (int i = 0; i < 14; i++)
 					script += "; wait 0.5; show";
 				string output = host.Run(script, seed: 3);
-				List<float[]> traffic = Where(output, "traffic_car"), car = Where(output, "Player");
+				float[][] traffic = Host.Where(output, "traffic_car"), car = Host.Where(output, "Player");
 				Assert.Equal(22.8f, traffic[0][2], 2);
 				Assert.True(traffic[0][0] > car[0][0]);
 				Assert.Equal(2f, traffic[1][0] - traffic[0][0], 1);
-				List<string> s = Screens(output);
-				int end = s.FindIndex(screen => Host.Label(screen, "TryAgain/distance") != null);
+				string[] s = Host.Screens(output);
+				int end = System.Array.FindIndex(s, screen => Host.Label(screen, "TryAgain/distance") != null);
 				Assert.Equal("100", Hud(s[end - 1], "hp"));
 				Assert.InRange(int.Parse(Host.Label(s[end], "TryAgain/distance").TrimEnd('m')), 50, 200);
 			}
@@ -146,7 +132,7 @@ namespace Game.Tests
 					+ "touch 620 100 0.22; wait 1.32; touch 620 100 0.72; wait 0.36; touch 620 100 0.22; wait 0.32; show; wait 1.68; "
 					+ "touch 100 100 0.14; wait 5; show", seed: 3);
 				Assert.DoesNotContain("Exception", output);
-				List<string> s = Screens(output);
+				string[] s = Host.Screens(output);
 				Assert.Equal("100", Hud(s[0], "hp"));
 				Assert.Equal(0f, Nitro(s[0]));
 				Assert.Equal("90", Hud(s[1], "hp"));
@@ -173,7 +159,7 @@ namespace Game.Tests
 					+ "touch 620 100 0.48; wait 0.8; where Player; where Police_hummer(Clone); wait 0.06; touch 620 100 0.42; where Player; "
 					+ "where Police_hummer(Clone); touch 620 100 0.94; wait 3; where Player; where Heli01(Clone); show", seed: 11);
 				Assert.DoesNotContain("Exception", output);
-				List<float[]> heli = Where(output, "Heli01(Clone)"), car = Where(output, "Player");
+				float[][] heli = Host.Where(output, "Heli01(Clone)"), car = Host.Where(output, "Player");
 
 				// Before the start the helicopter hangs 10 m behind and 12 m above the car.
 				Assert.InRange(car[0][0] - heli[0][0], 8, 12);
@@ -181,8 +167,8 @@ namespace Game.Tests
 
 				// The second section opens with a blockade of police cars on the road ahead, then tells of it once passed.
 				Assert.Contains("Blockade warning", output);
-				Assert.Equal("Use nitro to break through!", Hud(Screens(output)[0], "bonusLabel"));
-				float[] blockade = Where(output, "Cops/Police(Clone)")[0];
+				Assert.Equal("Use nitro to break through!", Hud(Host.Screens(output)[0], "bonusLabel"));
+				float[] blockade = Host.Where(output, "Cops/Police(Clone)")[0];
 				Assert.Equal(car[1][1], blockade[1], 1);
 				Assert.InRange(blockade[0] - car[1][0], 30, 90);
 				Assert.True(output.IndexOf("Blockade message") > output.IndexOf("Blockade warning"));
@@ -192,7 +178,7 @@ namespace Game.Tests
 				Assert.Equal(1, host.Pref("StatusCrashPoliceCarInGame22"));
 
 				// The hummer comes head-on in the car's lane and rams it; the helicopter comes back over the wreck.
-				List<float[]> hummer = Where(output, "Police_hummer(Clone)");
+				float[][] hummer = Host.Where(output, "Police_hummer(Clone)");
 				Assert.InRange(hummer[0][2] - car[2][2], -0.1f, 0.1f);
 				Assert.True(hummer[0][0] > car[2][0] && hummer[1][0] < hummer[0][0]);
 				Assert.Contains("Heyzap: submit score", output);
