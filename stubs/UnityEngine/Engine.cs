@@ -212,7 +212,7 @@ namespace UnityEngine
 
 		static void TickCoroutines(List<MonoBehaviour> all, int phase)
 		{
-			foreach (MonoBehaviour mb in Behaviours())
+			foreach (MonoBehaviour mb in all)
 				if (mb.coroutines.Count > 0)
 					foreach (Coroutine co in mb.coroutines.ToArray())
 						co.Tick(phase);
