@@ -87,6 +87,14 @@ namespace Game.Tests
 				.Select(m => new[] { 1, 2, 3 }.Select(i => float.Parse(m.Groups[i].Value, CultureInfo.InvariantCulture)).ToArray()).ToArray();
 		}
 
+		/// <summary>
+		/// The nitro bar's fill on a screen.
+		/// </summary>
+		public static float Nitro(string screen)
+		{
+			return float.Parse(Regex.Match(screen, "filled \\S*/nitroSlider: (\\S+)").Groups[1].Value, CultureInfo.InvariantCulture);
+		}
+
 		public void Dispose()
 		{
 			try { Directory.Delete(dir, true); } catch (IOException) { }

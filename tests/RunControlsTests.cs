@@ -15,12 +15,6 @@ namespace Game.Tests
 		const string NitroPush = "MenuController/HUD/nitroSide/nitroPush";
 		const float FirstLane = 22.80f, StartLane = 27.76f, LastLane = 35.20f;
 
-		/// <summary>The nitro bar's fill on a screen.</summary>
-		static float Nitro(string screen)
-		{
-			return Number(Regex.Match(screen, "filled \\S*/nitroSlider: (\\S+)").Groups[1].Value);
-		}
-
 		static int Distance(string screen)
 		{
 			return int.Parse(Host.Label(screen, "HUD/distance").Replace(" m", ""));
@@ -103,8 +97,8 @@ namespace Game.Tests
 				Assert.InRange(player[9][0] - player[8][0], 18, 32);
 
 				// Two seconds after that request the tank starts to refill, and the bar follows.
-				Assert.Equal(0f, Nitro(s[1]));
-				Assert.True(Nitro(s[3]) > 0 && Nitro(s[4]) > Nitro(s[3]));
+				Assert.Equal(0f, Host.Nitro(s[1]));
+				Assert.True(Host.Nitro(s[3]) > 0 && Host.Nitro(s[4]) > Host.Nitro(s[3]));
 			}
 		}
 
@@ -151,12 +145,12 @@ namespace Game.Tests
 				string output = host.Run("wait 8; click start; wait 0.5; show; swipe 0 300; where Player; wait 1; where Player; wait 2; show; wait 3; show");
 				string[] s = Host.Screens(output);
 				float[][] player = Host.Where(output, "Player");
-				Assert.Equal(1f, Nitro(s[0]));
+				Assert.Equal(1f, Host.Nitro(s[0]));
 				Assert.Contains("fading MenuController/HUD/nitroSide/nitroGlow", s[0]);
 				Assert.True(player[1][0] - player[0][0] > 25, "boosted well past the base 15 a second");
-				Assert.InRange(Nitro(s[1]), 0.4f, 0.55f);
+				Assert.InRange(Host.Nitro(s[1]), 0.4f, 0.55f);
 				Assert.DoesNotContain("nitroGlow", s[1]);
-				Assert.Equal(0f, Nitro(s[2]));
+				Assert.Equal(0f, Host.Nitro(s[2]));
 
 				host.SetPrefs("NitroLevel=2");
 				output = host.Run("wait 8; click start; wait 0.5; press " + NitroPush + "; wait 0.26; where Player; wait 1; where Player; release " + NitroPush + "; "
@@ -164,8 +158,8 @@ namespace Game.Tests
 				s = Host.Screens(output);
 				player = Host.Where(output, "Player");
 				Assert.True(player[1][0] - player[0][0] > 25, "holding the button boosts");
-				Assert.InRange(Nitro(s[0]), 0.6f, 0.7f);
-				Assert.InRange(Nitro(s[1]), 0.25f, 0.35f);
+				Assert.InRange(Host.Nitro(s[0]), 0.6f, 0.7f);
+				Assert.InRange(Host.Nitro(s[1]), 0.25f, 0.35f);
 			}
 		}
 

@@ -21,10 +21,6 @@ namespace Game.Tests
 
 		static string Hud(string screen, string label) { return Host.Label(screen, "HUD/" + label); }
 
-		static float Nitro(string screen)
-		{
-			return float.Parse(Regex.Match(screen, "filled \\S*nitroSlider: (\\S+)").Groups[1].Value, CultureInfo.InvariantCulture);
-		}
 
 		[Fact]
 		public void MagnetAndMultipliersPayTheCoinLineTheFlyingBonusPaysFiftyHeartsHealAndOilLeavesSkidmarks()
@@ -134,10 +130,10 @@ namespace Game.Tests
 				Assert.DoesNotContain("Exception", output);
 				string[] s = Host.Screens(output);
 				Assert.Equal("100", Hud(s[0], "hp"));
-				Assert.Equal(0f, Nitro(s[0]));
+				Assert.Equal(0f, Host.Nitro(s[0]));
 				Assert.Equal("90", Hud(s[1], "hp"));
 				Assert.Contains(Hud(s[1], "bonusLabel"), ScratchMsg);
-				Assert.Equal(0.1f, Nitro(s[1]), 2);
+				Assert.Equal(0.1f, Host.Nitro(s[1]), 2);
 				Assert.Contains("Awarded 50 coins - alive", output);
 				Assert.Equal(1, host.Pref("StatusCloseMissInRun6"));
 				Assert.Equal("10", Hud(s[2], "hp"));
