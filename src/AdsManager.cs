@@ -19,7 +19,9 @@ public class AdsManager : MonoBehaviour
     {
         DontDestroyOnLoad(this);
 
-        OnEnable();  
+        // the engine calls OnEnable itself after Awake for an enabled component
+        if (!enabled)
+            OnEnable();
 
         AdMobAndroid.init(AdMobID);
 
@@ -48,7 +50,8 @@ public class AdsManager : MonoBehaviour
             AdMobAndroid.init(AdMobID);
 
             bannerVisible = false;
-            ShowBanner();
+            if (!DataFile.instance.AdsDisabled)
+                ShowBanner();
         }
     }
 

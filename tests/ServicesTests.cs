@@ -18,6 +18,7 @@ namespace Game.Tests
 				string output = host.Run("wait 1; show; wait 2; show");
 				int failed = output.IndexOf("AdMob: MobFullscreenFailed: No fill");
 				Assert.True(failed > 0);
+				Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "MobFullscreenFailed"));
 				Assert.True(output.IndexOf("AdMob: banner smartBanner at TopCenter") > failed);
 				int menu = output.LastIndexOf("--- screen ---");
 				Assert.Contains("button Adverts/Skip", output.Substring(0, menu));
@@ -41,7 +42,7 @@ namespace Game.Tests
 				Assert.Contains("AdMob: hide banner True", bought);
 				Assert.Equal(1, host.Pref("AdsDisabled"));
 				Assert.Equal(10000, host.Pref("TotalCoins"));
-				string next = host.Run("wait 8; click start; wait 1; show");
+				string next = host.Run("wait 8; click start; wait 1; show; background; foreground; wait 1");
 				Assert.DoesNotContain("Fullscreen request Ads", next);
 				Assert.DoesNotContain("AdMob: banner", next);
 				Assert.Contains("AdMob: hide banner True", next);
