@@ -359,7 +359,10 @@ public class HUD : PanelController, IHUD {
     public void StartSecondchance(bool use)
     {
         if (use)
+        {
+            DataFile.instance.SecondChances--;
             StartCoroutine("UseSecondChance");
+        }
         else
             StartCoroutine("BuySecondChance");
     }
@@ -368,7 +371,6 @@ public class HUD : PanelController, IHUD {
     {
         yield return null;
         isSecondShown = false;
-        DataFile.instance.SecondChances--;
         secondChance.gameObject.SetActiveRecursively(true);
         buyLabel.gameObject.SetActiveRecursively(false);
         yield return new WaitForSeconds(3.0f);

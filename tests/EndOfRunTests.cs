@@ -48,7 +48,9 @@ namespace Game.Tests
 			using (var host = new Host())
 			{
 				host.SetPrefs("SecondChance=1; TotalCoins=650");
-				string output = host.Run("wait 8; click start; " + Die + "; show; click HUD/secondChance; wait 1; show; wait 12; show; "
+				// pausing during the countdown and continuing spends no second chance of its own
+				string output = host.Run("wait 8; click start; " + Die + "; show; click HUD/pause; wait 0.5; click Pause/Continue; wait 0.1; "
+					+ "click HUD/secondChance; wait 1; show; wait 12; show; "
 					+ "click tryAgain; " + Die + "; show; wait 4; show; click tryAgain; " + Die + "; click HUD/secondChance; wait 12; show");
 				Clean(output);
 				string[] s = Host.Screens(output);
