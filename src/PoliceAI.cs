@@ -196,12 +196,12 @@ public class PoliceAI : MonoBehaviour
 					break;
 			case PoliceState.Chasing:
                 // While the player boosts, the car holds scene speed with no easing. Once it falls
-                // more than giveUpDistance behind, it adds to CrashedCount and asks to give up.
+                // more than giveUpDistance behind, it adds to CrashedCount once and asks to give up.
                 if (playerControl.isBoost)
                 {
                     input.x = SceneController.Instance.SpeedValue;
 
-					if(gameObject.transform.position.x < playerControl.gameObject.transform.position.x - policeAttr.giveUpDistance)
+					if(nextState != PoliceState.GivingUp && gameObject.transform.position.x < playerControl.gameObject.transform.position.x - policeAttr.giveUpDistance)
 					{
 						SceneController.Instance.policeCtrl.CrashedCount++;
 						nextState = PoliceState.GivingUp;

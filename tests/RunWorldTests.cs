@@ -145,15 +145,16 @@ namespace Game.Tests
 		[Fact]
 		public void PoliceBlockTheRoadChaseUntilLostOrCrashedTheHummerRamsAndTheHelicopterFollows()
 		{
+			const string chase = "wait 7.9; where Heli01(Clone); where Player; wait 0.1; click start; wait 23; swipe 0 300; wait 10.4; show; "
+				+ "where Cops/Police(Clone); where Player; wait 1.1; wait 0.54; touch 620 100 0.48; wait 2.88; swipe 0 300; wait 1.52; "
+				+ "touch 620 100 0.22; wait 1.38; touch 100 100 0.22; wait 1.48; touch 620 100 0.22; wait 1.08; touch 100 100 0.22; wait 1.86; "
+				+ "touch 620 100 0.22; wait 1.52; touch 100 100 0.22; wait 0.84; touch 100 100 0.22; wait 1.12; touch 100 100 0.48; wait 1.74; "
+				+ "touch 620 100 0.48; wait 0.8; where Player; where Police_hummer(Clone); wait 0.06; touch 620 100 0.42; where Player; "
+				+ "where Police_hummer(Clone); touch 620 100 0.94; wait 3; where Player; where Heli01(Clone); show";
 			using (var host = new Host())
 			{
 				host.SetPrefs(Stocked + "; Challenge1=22; CrashPoliceCarInGame22=2");
-				string output = host.Run("wait 7.9; where Heli01(Clone); where Player; wait 0.1; click start; wait 23; swipe 0 300; wait 10.4; show; "
-					+ "where Cops/Police(Clone); where Player; wait 1.1; wait 0.54; touch 620 100 0.48; wait 2.88; swipe 0 300; wait 1.52; "
-					+ "touch 620 100 0.22; wait 1.38; touch 100 100 0.22; wait 1.48; touch 620 100 0.22; wait 1.08; touch 100 100 0.22; wait 1.86; "
-					+ "touch 620 100 0.22; wait 1.52; touch 100 100 0.22; wait 0.84; touch 100 100 0.22; wait 1.12; touch 100 100 0.48; wait 1.74; "
-					+ "touch 620 100 0.48; wait 0.8; where Player; where Police_hummer(Clone); wait 0.06; touch 620 100 0.42; where Player; "
-					+ "where Police_hummer(Clone); touch 620 100 0.94; wait 3; where Player; where Heli01(Clone); show", seed: 11);
+				string output = host.Run(chase, seed: 11);
 				Assert.DoesNotContain("Exception", output);
 				float[][] heli = Host.Where(output, "Heli01(Clone)"), car = Host.Where(output, "Player");
 
@@ -180,6 +181,11 @@ namespace Game.Tests
 				Assert.Contains("Heyzap: submit score", output);
 				Assert.InRange(car[4][0] - heli[1][0], 0, 15);
 				Assert.Equal(12f, heli[1][1] - car[4][1], 1);
+
+				// Each give-up counts once: from none, that run's one give-up leaves the count at 1.
+				host.SetPrefs(Stocked + "; Challenge1=22");
+				host.Run(chase, seed: 11);
+				Assert.Equal(1, host.Pref("CrashPoliceCarInGame22"));
 			}
 			using (var host = new Host())
 			{
