@@ -51,7 +51,11 @@ public class CollectCars : Challenge
     public override string GetTaskNote()
     {
         string result;
-        if (this.totalCars < 8)
+        if (this.totalCars < 8 && this.carsOwned >= this.totalCars)
+        {
+            result = base.GetTaskNote();
+        }
+        else if (this.totalCars < 8)
         {
             result = string.Concat(new object[]
             {

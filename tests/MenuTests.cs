@@ -117,7 +117,7 @@ namespace Game.Tests
 					+ "click cars3; wait 1; show; click cars0; wait 1; show; where Player/player_car_01");
 				string[] s = Host.Screens(output);
 				Assert.Equal("0", Host.Label(s[0], "ShopScroll/coins"));
-				Assert.Equal("Collect 3 cars. (0 to go)", Host.Label(s[0], "ChallengeCompleted/challenge/description"));
+				Assert.Equal("Collect 3 cars.", Host.Label(s[0], "ChallengeCompleted/challenge/description"));
 				Assert.DoesNotContain(Scroll + "cars2", s[0]);
 				Assert.Matches("where Player/player_car_03 \\(", output);
 				Assert.Equal("0", Host.Label(s[1], "ShopScroll/coins"));
