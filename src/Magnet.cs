@@ -19,7 +19,8 @@ public class Magnet : MonoBehaviour
 	{
 		hideMagnetTime = duration;
 		magnetModel.gameObject.SetActiveRecursively (true);
-		StartCoroutine (HideMagnet ());
+		StopCoroutine ("HideMagnet");
+		StartCoroutine ("HideMagnet");
 	}
 	
 	IEnumerator HideMagnet ()

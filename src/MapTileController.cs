@@ -173,7 +173,7 @@ public class MapTileController : MonoBehaviour
 	private GameObject personalBest;
 	private AudioClip bestSound;
 	private int bestDist;
-	private bool soundPlayed;
+	private bool soundPlayed = true;
 
 	private void SetPersonalBest()
 	{

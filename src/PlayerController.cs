@@ -798,6 +798,9 @@ public class PlayerController : MonoBehaviour {
 		
 		controlsEnabled = true;
 		isBoost = false;
+		nowBoosting = false;
+		currentBoost = 0;
+		boostTransfer = 0;
 		
 		preStart = true;
 	}

@@ -482,6 +482,7 @@ public class SceneController : MonoBehaviour
 		//variables
 		isDead = false;
 		raceDistance = 0;
+		lastDistance = 0;
 		startSpeed = 10f;
 		speedIncrease = 0f;
 		racingSpeed = startSpeed + speedIncrease;

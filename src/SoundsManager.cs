@@ -110,6 +110,7 @@ public class SoundsManager : MonoBehaviour {
 	{
 		soundsHelper[iterator].audio.volume = 
 				MusicManager.Instance.soundVolume;
+		soundsHelper[iterator].transform.parent = null;
 		soundsHelper[iterator].transform.position = spawnPos;
 		switch (type)
 		{
