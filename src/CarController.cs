@@ -209,12 +209,12 @@ public class CarController : MonoBehaviour {
 
 	public void StartMagnet()
 	{
-		var m = new GameObject("MagnetHelper");
-		magnet = m.AddComponent("Magnet") as Magnet;
-		m.transform.parent = gameObject.transform;
+		var magnetHelper = new GameObject("MagnetHelper");
+		magnet = magnetHelper.AddComponent("Magnet") as Magnet;
+		magnetHelper.transform.parent = gameObject.transform;
 		
-		m.transform.position = Vector3.zero;
-		m.transform.localPosition = Vector3.zero;
+		magnetHelper.transform.position = Vector3.zero;
+		magnetHelper.transform.localPosition = Vector3.zero;
 		
 		magnet.StartMagnet(magnetVisibilityTime);
 		hasMagnet = true;
@@ -289,16 +289,16 @@ public class CarController : MonoBehaviour {
 
 	void OnTriggerStay(Collider other) 
 	{
-		if(health <= 0 || ((other.gameObject.layer < 8 || other.gameObject.layer > 11) && other.gameObject.layer != 16))
+		if(health <= 0 || ((other.gameObject.layer < (int) LayersController.Layers.TrackCoins || other.gameObject.layer > (int) LayersController.Layers.PlayerHP) && other.gameObject.layer != (int) LayersController.Layers.OilSpill))
 			return;
 		else if(Vector3.Distance(other.transform.position, gameObject.transform.position) > coinsCollectingSensitivity)
 		{
-			if(hasMagnet && other.gameObject.layer == 8)
+			if(hasMagnet && other.gameObject.layer == (int) LayersController.Layers.TrackCoins)
 				StartCoroutine(AttractCoin(other.gameObject));	
 			
 			return;
 		}
-		else if(other.gameObject.layer == 11) // Heart
+		else if(other.gameObject.layer == (int) LayersController.Layers.PlayerHP) // Heart
 		{
 			health += maxHealth * 0.1f;
 			if(health > maxHealth) 
@@ -313,7 +313,7 @@ public class CarController : MonoBehaviour {
 			ParticlesController.instance.SpawnParticle((gameObject.transform.position + new Vector3(1,1,0)), ParticleType.Heart, null);
 			MenuController.Instance.HUD.SetHP((int)((health / maxHealth) * 100));
 		}else
-		if(other.gameObject.layer == 9) // Bonus
+		if(other.gameObject.layer == (int) LayersController.Layers.BonusRoulette) // Bonus
 		{
 			bonusesCollected ++;					
 			other.transform.position = Vector3.zero; 
@@ -322,7 +322,7 @@ public class CarController : MonoBehaviour {
 			other.GetComponent<Roulette>().StartRoulette();	
 			ParticlesController.instance.SpawnParticle((gameObject.transform.position + new Vector3(1,1,0)), ParticleType.Coin, null);
 		}else
-		if(other.gameObject.layer == 10) // Coin 50 
+		if(other.gameObject.layer == (int) LayersController.Layers.Coins50) // Coin 50 
 		{
 			extraCoinsCollected ++;
 			StartCoroutine(AddCoins((int)(50 + (50 * magnetMultiplier))));
@@ -330,7 +330,7 @@ public class CarController : MonoBehaviour {
 			ParticlesController.instance.SpawnParticle((gameObject.transform.position + new Vector3(0,1,0)), ParticleType.Coin, gameObject.transform);
 			SceneController.Instance.mapsCtrl.CoinsCollected();
 		}else
-		if(other.gameObject.layer == 16) // OilSpill
+		if(other.gameObject.layer == (int) LayersController.Layers.OilSpill) // OilSpill
 		{
 			if(!isSkidding)
 				StartCoroutine(StartSkidding());
@@ -361,7 +361,7 @@ public class CarController : MonoBehaviour {
 		if(isSecondChance)
 			return;
 
-		if(collision.gameObject.layer == 12)
+		if(collision.gameObject.layer == (int) LayersController.Layers.Traffic)
 		{
 			if(!playerCtrl.QuickStart && !playerCtrl.NowBoosting)
 			{
@@ -378,7 +378,7 @@ public class CarController : MonoBehaviour {
 			}
 			PerformCollision(cp, collision.gameObject, false);	
 		}else
-		if(collision.gameObject.layer == 15)
+		if(collision.gameObject.layer == (int) LayersController.Layers.Police)
 		{
 			if(!playerCtrl.QuickStart && !playerCtrl.NowBoosting)
 			{
@@ -433,7 +433,7 @@ public class CarController : MonoBehaviour {
 		trafficCar.rigidbody.isKinematic = false;
 		trafficCar.rigidbody.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ | RigidbodyConstraints.FreezePositionY;
 		
-		if(trafficCar.layer == 12)
+		if(trafficCar.layer == (int) LayersController.Layers.Traffic)
 			trafficCar.rigidbody.AddForceAtPosition(Vector3.right * (SceneController.Instance.CurrentSpeed * 10), cp.point );
 		else
 			trafficCar.rigidbody.AddForceAtPosition(Vector3.right * (SceneController.Instance.CurrentSpeed * 10), cp.point );
@@ -584,7 +584,7 @@ public class CarController : MonoBehaviour {
 			RaycastHit hit;
 			if(Physics.Raycast (gameObject.transform.position, new Vector3(1,0,0), out hit, 8))
 			{			
-				if(hit.collider.gameObject.layer == 12)
+				if(hit.collider.gameObject.layer == (int) LayersController.Layers.Traffic)
 					closeMissFlag = true;
 				else
 				{
@@ -678,12 +678,12 @@ public class CarController : MonoBehaviour {
 		gameObject.GetComponent<SphereCollider>().radius = coinsCollectingSensitivity;
 		if(magnet)
 		{
-			var GO = gameObject.transform.FindChild("MagnetHelper");
-			if(GO != null)
+			var magnetHelper = gameObject.transform.FindChild("MagnetHelper");
+			if(magnetHelper != null)
 			{
-				GO.parent = null;
-				Destroy(GO.gameObject);
-				GO = null;
+				magnetHelper.parent = null;
+				Destroy(magnetHelper.gameObject);
+				magnetHelper = null;
 			}
 			Destroy(magnet);
 			magnet = null;

@@ -51,7 +51,7 @@ public static partial class GameStart
 		cam.transform.position = new Vector3(-8f, RoadY + 4f, (PlayerController.firstLane + PlayerController.lastLane) * 0.5f);
 
 		GameObject bonus = new GameObject("Bonus");
-		bonus.layer = 9;
+		bonus.layer = (int) LayersController.Layers.BonusRoulette;
 		Roulette roulette = bonus.AddComponent<Roulette>();
 		roulette.initialSpeed = 500;
 		roulette.bonusStart = Clip("Bonus/bonus_start");
@@ -60,7 +60,7 @@ public static partial class GameStart
 		Part(bonus.transform, "roulette_model", Vector3.zero).AddComponent<Animation>().enabled = false;
 
 		GameObject coins50 = new GameObject("50_coins");
-		coins50.layer = 10;
+		coins50.layer = (int) LayersController.Layers.Coins50;
 		Coins50 extra = coins50.AddComponent<Coins50>();
 		extra.amplitude = 2;
 		extra.frequency = 2;
@@ -72,7 +72,7 @@ public static partial class GameStart
 		Part(coins50.transform, "coins_model", Vector3.zero).AddComponent<Animation>().enabled = false;
 
 		GameObject oil = new GameObject("OilSpill");
-		oil.layer = 16;
+		oil.layer = (int) LayersController.Layers.OilSpill;
 		oil.AddComponent<OilSpill>();
 		Box(oil, new Vector3(0f, -0.2f, 0f), new Vector3(4f, 0.2f, 2f), true);
 
@@ -140,7 +140,7 @@ public static partial class GameStart
 		Engine.RegisterPrefab("Cars/Police", () =>
 		{
 			GameObject police = Model(null, "Police", Vector3.zero);
-			police.layer = 13;
+			police.layer = (int) LayersController.Layers.ChasingPolice;
 			PoliceCarController ctrl = police.AddComponent<PoliceCarController>();
 			ctrl.deathSounds.Add(Clip("Police/police_death_01"));
 			ctrl.radioSounds.Add(Clip("Police/police_radio_01"));
@@ -181,14 +181,14 @@ public static partial class GameStart
 		Engine.RegisterPrefab("Features/coin", () =>
 		{
 			GameObject coin = Model(null, "coin", Vector3.zero);
-			coin.layer = 8;
+			coin.layer = (int) LayersController.Layers.TrackCoins;
 			coin.AddComponent<Animation>();
 			return coin;
 		});
 		Engine.RegisterPrefab("Features/Heart_HP", () =>
 		{
 			GameObject heart = Model(null, "Heart_HP", Vector3.zero);
-			heart.layer = 11;
+			heart.layer = (int) LayersController.Layers.PlayerHP;
 			heart.AddComponent<Animation>();
 			heart.AddComponent<SphereCollider>().isTrigger = true;
 			return heart;
@@ -219,7 +219,7 @@ public static partial class GameStart
 				Engine.RegisterPrefab("Levels/" + name, () =>
 				{
 					GameObject tile = new GameObject(name);
-					tile.layer = 14;
+					tile.layer = (int) LayersController.Layers.RoadTiles;
 					Box(tile, new Vector3(0f, -0.5f, 0f), new Vector3(MapTileController.tileSize, 1f, 20f), true);
 					return tile;
 				});

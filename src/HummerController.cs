@@ -38,12 +38,12 @@ public class HummerController : MonoBehaviour
 	{
 		if (QualityManager.Instance.CurrentQuality == QualityManager.Quality.Low)
 		{
-			Transform t = gameObject.transform.FindChild("LIGHTS");
+			Transform lights = gameObject.transform.FindChild("LIGHTS");
 			
-			if (t != null && t.gameObject != null)
+			if (lights != null && lights.gameObject != null)
 			{
-				Destroy(t.gameObject);
-				t.parent = null;
+				Destroy(lights.gameObject);
+				lights.parent = null;
 			}
 		}
 	}
@@ -104,7 +104,7 @@ public class HummerController : MonoBehaviour
 
 		gameObject.transform.position = startPos;
 
-		if (Physics.Raycast(new Vector3(startPos.x - 3, startPos.y + 0.5f, startPos.z), Vector3.right, 6, 1 << 12))
+		if (Physics.Raycast(new Vector3(startPos.x - 3, startPos.y + 0.5f, startPos.z), Vector3.right, 6, 1 << (int) LayersController.Layers.Traffic))
 			startPos.x -= 4;
 
 		gameObject.transform.position = startPos;
@@ -161,7 +161,7 @@ public class HummerController : MonoBehaviour
 			playerCtrl.rigidbody.AddForceAtPosition(Vector3.left * 100, cp.point);
 		}
 		else
-		if (other.gameObject.layer != 13)
+		if (other.gameObject.layer != (int) LayersController.Layers.ChasingPolice)
 			PerformCollision(cp, other.gameObject);
 	}
 	

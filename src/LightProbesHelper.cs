@@ -9,7 +9,7 @@ public class LightProbesHelper : MonoBehaviour {
 
 	void OnTriggerEnter(Collider other)
 	{
-		if (other.gameObject.layer != 14)
+		if (other.gameObject.layer != (int) LayersController.Layers.RoadTiles)
 			return;
 
 		tile = int.Parse(other.name[2].ToString()) - 1;

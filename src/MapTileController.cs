@@ -467,7 +467,7 @@ public class MapTileController : MonoBehaviour
 	{
 		yield return null;
 
-		roulette.transform.position = new Vector3(SceneController.Instance.playerCtrl.transform.position.x + UnityEngine.Random.Range(200, 400), -14, PlayerController.firstLane + UnityEngine.Random.Range(0, 6) * 2.48f); 
+		roulette.transform.position = new Vector3(SceneController.Instance.playerCtrl.transform.position.x + UnityEngine.Random.Range(200, 400), -14, PlayerController.firstLane + UnityEngine.Random.Range(0, 6) * PlayerController.laneSpace); 
 		roulette.collider.enabled = true;
 		roulette.transform.GetChild(0).animation.enabled = true;
 		

@@ -17,7 +17,7 @@ public class OilSpill : MonoBehaviour
 		//used by scene controller to manually spawn the item
 	public void SpawnOil ()
 	{
-		transform.position = new Vector3(playerCtrl.transform.position.x + Random.Range(200,500), -15.4f, PlayerController.firstLane + Random.Range(1, 4) * 2.48f);
+		transform.position = new Vector3(playerCtrl.transform.position.x + Random.Range(200,500), -15.4f, PlayerController.firstLane + Random.Range(1, 4) * PlayerController.laneSpace);
 	}
 
     public void ResetOil()

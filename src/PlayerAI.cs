@@ -43,11 +43,11 @@ public class PlayerAI : MonoBehaviour {
 		{
 			if(currentState == CarState.turningLeft && state == (int)CarState.turningRight)
 			{
-				state = 0;
+				state = (int)CarState.forward;
 			}
 			if(currentState == CarState.turningRight && state == (int)CarState.turningLeft)
 			{
-				state = 0;
+				state = (int)CarState.forward;
 			}
 		}
 		return (CarState)state;
