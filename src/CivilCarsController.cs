@@ -106,18 +106,18 @@ public class CivilCarsController : MonoBehaviour
         carsList = new GameObject("CARS_LIST");//grouping for hierarchy-view
         GameObject carsLP = new GameObject("CARS_LP");//grouping for hierarchy-view
 
-        int tmpCarModelCounter = 0;
+        int carModelIndex = 0;
 
         for (int i = 0; i < maxCarsToSpawn; i++)
         {
-            if (tmpCarModelCounter > carModelPrefabs.Length - 1)
+            if (carModelIndex > carModelPrefabs.Length - 1)
             {
-                tmpCarModelCounter = 0;
+                carModelIndex = 0;
             }
-            GameObject car = (GameObject)Instantiate(carModelPrefabs[tmpCarModelCounter]);
+            GameObject car = (GameObject)Instantiate(carModelPrefabs[carModelIndex]);
             car.name = "traffic_car";
             car.transform.parent = carsList.transform;
-            car.layer = 12;
+            car.layer = (int) LayersController.Layers.Traffic;
             car.AddComponent<Rigidbody>();
             car.rigidbody.drag = 1;
             car.rigidbody.angularDrag = 1;
@@ -134,14 +134,14 @@ public class CivilCarsController : MonoBehaviour
             if (Random.Range(0, 100) < attachSoundProbability * 100)
             {
                 car.AddComponent<AudioSource>();
-                car.audio.clip = trafficEngine[Random.Range(0, 3)];
+                car.audio.clip = trafficEngine[Random.Range(0, maxTrafficEngineClips)];
                 car.audio.rolloffMode = AudioRolloffMode.Linear;
                 car.audio.playOnAwake = false;
                 car.audio.Stop();
             }
 
             carModels.Add(car);
-            tmpCarModelCounter++;
+            carModelIndex++;
 
             GameObject carLP = new GameObject("car_lp");
             car.GetComponent<MeshRenderer>().lightProbeAnchor = carLP.transform;
@@ -340,7 +340,7 @@ public class CivilCarsController : MonoBehaviour
         GameObject car = carModels[0];
         carModels.RemoveAt(0);
 
-        float zPos = 22.8f + lane * 2.48f;
+        float zPos = PlayerController.firstLane + lane * PlayerController.laneSpace;
         float xPos = player.transform.position.x + 60;
 
         carLane.Add(lane);

@@ -55,8 +55,8 @@ public class PlayerController : MonoBehaviour {
 	
 	bool isTunnel;
 	
-	//position for input calcs
-	Vector3 carPosition = Vector3.zero;
+	//velocity for input calcs
+	Vector3 carVelocity = Vector3.zero;
 	/// <summary>
 	/// Start position read from the "PlayerStart" object; Restart returns the car here.
 	/// </summary>
@@ -64,7 +64,7 @@ public class PlayerController : MonoBehaviour {
 	
 	float bonusSteering=0;
 	
-	int size;
+	int width;
 	int height;
 	
 	public bool isBoost = false;
@@ -179,7 +179,7 @@ public class PlayerController : MonoBehaviour {
 	}
 	
 	public Vector3 GetTurn{
-		get{return carPosition;}
+		get{return carVelocity;}
 	}
 	
 	//A bit of a lag by the car and the camera so it can smooth the movement
@@ -212,7 +212,7 @@ public class PlayerController : MonoBehaviour {
 		sceneController = SceneController.Instance;
 		
 		//get full width and height
-		size = Screen.width;
+		width = Screen.width;
 		height = Screen.height;
 		
 		physics = gameObject.AddComponent<Rigidbody>();
@@ -254,7 +254,7 @@ public class PlayerController : MonoBehaviour {
 		transform.position = initialPosition ;
 		
 		
-		carPosition = transform.position;
+		carVelocity = transform.position;
 		
 		carObject.transform.parent = transform;
 		
@@ -279,7 +279,7 @@ public class PlayerController : MonoBehaviour {
 			}
 		}
 		
-		hiQuality = QualityManager.Instance.CurrentQuality == QualityManager.Quality.High ? true : false;
+		hiQuality = QualityManager.Instance.CurrentQuality == QualityManager.Quality.High;
 		carCam = GameObject.Find("Main Camera");
 		car = GetComponent<CarController>();
 		// The camera is shifted sideways by the first child's screenOffset before initialDistance
@@ -302,7 +302,7 @@ public class PlayerController : MonoBehaviour {
 	/// </summary>
 	void OnTriggerEnter(Collider other){
 		
-		if(other.gameObject.layer != 14) return;
+		if(other.gameObject.layer != (int) LayersController.Layers.RoadTiles) return;
 
 		
 		char[] nameSplit = other.name.ToCharArray();
@@ -398,11 +398,11 @@ public class PlayerController : MonoBehaviour {
 		
 		
 		
-		// carPosition is used as a velocity. z is the sideways speed, which is negative for
+		// carVelocity.z is the sideways speed, which is negative for
 		// positive steering, and zPos predicts where this frame's step would end.
-		carPosition.z = -hVal * totalTurn ;
+		carVelocity.z = -hVal * totalTurn ;
 		
-		zPos = (carPosition.z * deltaTime) + transform.position.z;
+		zPos = (carVelocity.z * deltaTime) + transform.position.z;
 		
 		if(!isSkidding && hVal == 0 && !isSnapped && controlsEnabled){
 			
@@ -414,7 +414,7 @@ public class PlayerController : MonoBehaviour {
 			// Mathf.Lerp clamps t to 1, so with snapSpeed at 1 or above this is the full gap to
 			// snapLane. Multiplied by deltaTime below, it closes that fraction of the gap each
 			// frame.
-			carPosition.z = Mathf.Lerp(transform.position.z, snapLane ,snapSpeed) - transform.position.z;
+			carVelocity.z = Mathf.Lerp(transform.position.z, snapLane ,snapSpeed) - transform.position.z;
 			
 			if(transform.position.z == snapLane )
 				isSnapped = true;
@@ -425,24 +425,24 @@ public class PlayerController : MonoBehaviour {
 		// If the predicted step would leave the outer lanes, the car is pinned to the edge lane
 		// and stops moving sideways. hVal is zeroed so the body does not yaw there.
 		if(zPos < firstLane){
-			carPosition.z = 0;
+			carVelocity.z = 0;
 			transform.position = new Vector3(transform.position.x,transform.position.y,firstLane);
 			hVal = 0;
 		}else if(zPos > lastLane){
-			carPosition.z =0;
+			carVelocity.z =0;
 			transform.position = new Vector3(transform.position.x,transform.position.y,lastLane);
 			hVal =0;
 		}
 			
-		carPosition.y = 0;
-		carPosition.x = sceneController.CurrentSpeed + currentBoost;
+		carVelocity.y = 0;
+		carVelocity.x = sceneController.CurrentSpeed + currentBoost;
 		
 		
 		// The car yaws 5 degrees per unit of steering and straightens as soon as hVal is 0.
 		gameObject.transform.rotation = Quaternion.Euler( 0, hVal * 5.00f , 0);
 		
-		transform.position += carPosition * deltaTime;
-		lightProbeAnchor.transform.position += carPosition * deltaTime;
+		transform.position += carVelocity * deltaTime;
+		lightProbeAnchor.transform.position += carVelocity * deltaTime;
 		
 		// A new boost needs more than 20% of the tank and a pulse from UseNitro. Once started,
 		// nowBoosting keeps it running without further input until the tank is empty.
@@ -529,7 +529,7 @@ public class PlayerController : MonoBehaviour {
 				
 				// This is the car's offset past the lane below it. For example, z = 23.80 gives
 				// 1.00, which is counted as between lanes, and so is any offset under 0.2.
-				between = (transform.position.z- firstLane) % 2.48f;
+				between = (transform.position.z- firstLane) % laneSpace;
 			
 				if( (between < 1.5f && between >0.5f) || between < 0.2f)
 					betweenLanesDistance+= deltaDistance ;
@@ -604,7 +604,7 @@ public class PlayerController : MonoBehaviour {
 					if(t.position.y > (height * 0.20))
 						continue;
 					
-					if(t.position.x < size/2 ){
+					if(t.position.x < width/2 ){
 						input = -1.0f;
 					}else{
 						input =  1.0f;
@@ -669,20 +669,20 @@ public class PlayerController : MonoBehaviour {
 		newId = newId + 1;
 		
 
-		string s =string.Empty;
+		string engineSoundPath =string.Empty;
 		//nitro depends on the car
 		nitroSound = (AudioClip)Resources.Load("Sounds/PlayerCars/super_car_nitro");
 		
 		//engine sounds per type of car
 		if(newId <= 3){
-			s = "Sounds/PlayerCars/normal_car_eng_loop" ;
+			engineSoundPath = "Sounds/PlayerCars/normal_car_eng_loop" ;
 		}else if(newId == 4|| newId == 6 || newId == 8){
-			s = "Sounds/PlayerCars/super_car_engine_loop" ;
+			engineSoundPath = "Sounds/PlayerCars/super_car_engine_loop" ;
 		}else {
-			s = "Sounds/PlayerCars/muscle_car_engine_loop";
+			engineSoundPath = "Sounds/PlayerCars/muscle_car_engine_loop";
 			nitroSound = (AudioClip)Resources.Load("Sounds/PlayerCars/muscle_car_nitro");
 		}
-		gameObject.audio.clip = (AudioClip)Resources.Load(s);
+		gameObject.audio.clip = (AudioClip)Resources.Load(engineSoundPath);
 		
 		if(newId == playerCarID)
 			return;
@@ -794,7 +794,7 @@ public class PlayerController : MonoBehaviour {
 		car.MaxHP();
 		physics.constraints = RigidbodyConstraints.FreezeAll;
 		
-		carPosition = transform.position;
+		carVelocity = transform.position;
 		
 		controlsEnabled = true;
 		isBoost = false;
@@ -834,7 +834,7 @@ public class PlayerController : MonoBehaviour {
 		
 		MenuController.Instance.HUD.SetNitro(1);
 		
-		MenuController.Instance.HUD.ShowNitroPush(boostAmount >0 ? true : false);
+		MenuController.Instance.HUD.ShowNitroPush(boostAmount >0);
 		
 		isSkidding = false;
 		

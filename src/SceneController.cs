@@ -175,7 +175,7 @@ public class SceneController : MonoBehaviour
 			DataFile.instance.DeleteAll();
 		
 		//Check if first execution of game to make few settings
-		firstExecution = (PlayerPrefs.GetInt("FirstExecution") == 0) ? true : false;		
+		firstExecution = (PlayerPrefs.GetInt("FirstExecution") == 0);		
 		if (firstExecution)
 			PlayerPrefs.SetInt("FirstExecution", 1);
 		
@@ -312,7 +312,7 @@ public class SceneController : MonoBehaviour
 				Resources.Load("Helicopter/Heli01"));
 		heliRes.transform.Rotate(new Vector3(15f, 90f, 0));
 		heliRes.transform.position = playerCtrl.transform.position + 
-			new Vector3(-10f, 12f, (int)Random.Range(-2, 4));
+			new Vector3(-10f, 12f, Random.Range(-2, 4));
 		heliCtrl = heliRes.AddComponent<HeliController>();
 	}
 	
@@ -352,7 +352,7 @@ public class SceneController : MonoBehaviour
 		policeCtrl = policeRes.GetComponent<PoliceCarController>();
 		policeRes.transform.position = new Vector3(
 			0,GameObject.Find("PlayerStart").transform.position.y,0);
-		policeRes.layer = 13;
+		policeRes.layer = (int) LayersController.Layers.ChasingPolice;
 	}
 	
 	/// <summary>

@@ -50,12 +50,12 @@ public class SoundsManager : MonoBehaviour {
 		
 		for (int i=0;i<maxSoundHelpers;i++)
 		{
-			GameObject tmpGo = new GameObject("SoundEntity_" + i.ToString("00"));
-			tmpGo.AddComponent<AudioSource>();			
-			tmpGo.audio.rolloffMode = AudioRolloffMode.Custom;
-            tmpGo.audio.spread = 360;
-			tmpGo.transform.localPosition = Vector3.zero;
-			soundsHelper.Add(tmpGo);
+			GameObject soundEntity = new GameObject("SoundEntity_" + i.ToString("00"));
+			soundEntity.AddComponent<AudioSource>();			
+			soundEntity.audio.rolloffMode = AudioRolloffMode.Custom;
+            soundEntity.audio.spread = 360;
+			soundEntity.transform.localPosition = Vector3.zero;
+			soundsHelper.Add(soundEntity);
 		}
 	}
 	
@@ -140,26 +140,26 @@ public class SoundsManager : MonoBehaviour {
 	
 	public AudioClip GetRandomHorn()
 	{
-		int randomApp = Random.Range(0,trafficHorn.Count);
-		return trafficHorn[randomApp];
+		int randomIndex = Random.Range(0,trafficHorn.Count);
+		return trafficHorn[randomIndex];
 	}
 	
 	public AudioClip GetRandomBreaks()
 	{
-		int randomApp = Random.Range(0,breaksClip.Count);
-		return breaksClip[randomApp];
+		int randomIndex = Random.Range(0,breaksClip.Count);
+		return breaksClip[randomIndex];
 	}
 	
 	public AudioClip GetRandomClung()
 	{
-		int randomApp = Random.Range(0,clungClip.Count);
-		return clungClip[randomApp];
+		int randomIndex = Random.Range(0,clungClip.Count);
+		return clungClip[randomIndex];
 	}
 	
 	public AudioClip GetRandomAccident()
 	{
-		int randomApp = Random.Range(0,accidentClips.Count);
-		return accidentClips[randomApp];
+		int randomIndex = Random.Range(0,accidentClips.Count);
+		return accidentClips[randomIndex];
 	}
 	
 	/// <summary>

@@ -10,7 +10,7 @@ public class TrackCoinsController : MonoBehaviour {
 	public int maxCoins = 30;
 
 	private List<GameObject> coins;
-	private GameObject coin;
+	private GameObject coinsParent;
 
 	private Vector3 resetPos = new Vector3(-10000f, -10000f, -10000f);
 
@@ -20,8 +20,8 @@ public class TrackCoinsController : MonoBehaviour {
 	}
 	
 	public void CreateCoins(){
-		coin = new GameObject();
-		coin.name = "COINS";
+		coinsParent = new GameObject();
+		coinsParent.name = "COINS";
 		
 		GameObject coinSpawn = (GameObject) Instantiate(Resources.Load("Features/coin"));
 		SphereCollider col = (SphereCollider) coinSpawn.AddComponent("SphereCollider");
@@ -29,7 +29,7 @@ public class TrackCoinsController : MonoBehaviour {
 		col.isTrigger = true;
 		col.enabled = false;
 		coinSpawn.transform.position = Vector3.zero;
-		coinSpawn.transform.parent = coin.transform;
+		coinSpawn.transform.parent = coinsParent.transform;
 
 		coinSpawn.layer = (int) LayersController.Layers.TrackCoins;
 		coinSpawn.isStatic = true;
@@ -39,11 +39,11 @@ public class TrackCoinsController : MonoBehaviour {
         for(int i = 1; i < maxCoins; i++) {
 			coins.Add((GameObject) Instantiate(coinSpawn));
 			coins[i].transform.position = Vector3.zero;
-			coins[i].transform.parent = coin.transform;
+			coins[i].transform.parent = coinsParent.transform;
 			coins[i].collider.enabled = false;
 			coins[i].animation.enabled = false;
         }
-		coin.transform.position = new Vector3(0,-50,0);
+		coinsParent.transform.position = new Vector3(0,-50,0);
 	}
 	
 	public IEnumerator ResetCoins(){

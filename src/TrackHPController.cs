@@ -11,7 +11,7 @@ public class TrackHPController : MonoBehaviour {
 
 	private List<GameObject> hearts = new List<GameObject>();
 
-	private GameObject heart;
+	private GameObject heartsParent;
 
 	private Vector3 resetPos = new Vector3(-10000f, -10000f, -10000f);
 
@@ -21,12 +21,12 @@ public class TrackHPController : MonoBehaviour {
 
 	private void InitializeHearts(){
 		
-		heart = new GameObject();
-		heart.name = "HP";
+		heartsParent = new GameObject();
+		heartsParent.name = "HP";
 		
 		GameObject heartSpawn = (GameObject) Instantiate(Resources.Load("Features/Heart_HP"));
 		heartSpawn.transform.position = Vector3.zero;
-		heartSpawn.transform.parent = heart.transform;
+		heartSpawn.transform.parent = heartsParent.transform;
 		heartSpawn.layer = (int) LayersController.Layers.PlayerHP;
 		heartSpawn.collider.enabled = false;
 		heartSpawn.animation.enabled = false;
@@ -35,11 +35,11 @@ public class TrackHPController : MonoBehaviour {
         for(int i = 1; i < this.maxHearts; i++) {
 			hearts.Add((GameObject) Instantiate(heartSpawn));
 			hearts[i].transform.position = Vector3.zero;
-			hearts[i].transform.parent = heart.transform;
+			hearts[i].transform.parent = heartsParent.transform;
 			hearts[i].collider.enabled = false;
 			hearts[i].animation.enabled = false;
         }
-		heart.transform.position = new Vector3(0,-50,0);
+		heartsParent.transform.position = new Vector3(0,-50,0);
 	}
 	
 	public IEnumerator ResetHearts(){
@@ -66,8 +66,8 @@ public class TrackHPController : MonoBehaviour {
 
 		yield return null;
 		
-		int coinID = Mathf.FloorToInt(Random.Range(1, this.maxHPStructures + 1));
-        this.structure = (GameObject)Instantiate(Resources.Load("HPStructure/HP_Structure_" + coinID.ToString("00")));
+		int structureID = Mathf.FloorToInt(Random.Range(1, this.maxHPStructures + 1));
+        this.structure = (GameObject)Instantiate(Resources.Load("HPStructure/HP_Structure_" + structureID.ToString("00")));
         this.structure.transform.position = new Vector3(MapTileController.tileSize * (track + 1) + 10f, 1f, 0f) + MapTileController.mapOffset;
 
 		yield return null;
