@@ -114,8 +114,7 @@ public class HeliController : MonoBehaviour
 
 		projector.transform.position = gameObject.transform.position;
 
-		Vector3 directionWithAngle = SceneController.Instance.playerCtrl.transform.position - projector.transform.position;
-		Vector3 direction = directionWithAngle;
+		Vector3 direction = SceneController.Instance.playerCtrl.transform.position - projector.transform.position;
 		
 		Vector3 angle = Vector3.Cross(transform.forward, direction.normalized);
 		

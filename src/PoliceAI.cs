@@ -122,7 +122,7 @@ public class PoliceAI : MonoBehaviour
         // policeAttr directly.
         if (policeAttr != null)
         {
-            timerLeft = agressiveTimer = (float)policeAttr.aggressiveAttackTime;
+            timerLeft = agressiveTimer = policeAttr.aggressiveAttackTime;
         }
         else
         {
@@ -220,8 +220,8 @@ public class PoliceAI : MonoBehaviour
 				{
 					nextState = PoliceState.Off;
 				}
-				((AudioSource)audio).pitch *= 0.98f;
-				((AudioSource)audio).volume *= 0.98f;
+				audio.pitch *= 0.98f;
+				audio.volume *= 0.98f;
 				input.x *= 0.9f;
 				break;
 		
@@ -646,7 +646,7 @@ public class PoliceAI : MonoBehaviour
         else if (currentState == PoliceState.Off)
         {
             gameObject.transform.position = new Vector3(0, gameObject.transform.position.y, 0);
-            ((AudioSource)audio).Stop();
+            audio.Stop();
         }
 
            
@@ -659,11 +659,11 @@ public class PoliceAI : MonoBehaviour
 		//turn lights on
         gameObject.GetComponent<PoliceCarController>().TurnLights(true);
 		
-		((AudioSource)audio).clip = policeSiren;
-		((AudioSource)audio).volume = MusicManager.Instance.SoundVolume;
-		((AudioSource)audio).loop = true;
-		((AudioSource)audio).pitch = 1;
-		((AudioSource)audio).Play();
+		audio.clip = policeSiren;
+		audio.volume = MusicManager.Instance.SoundVolume;
+		audio.loop = true;
+		audio.pitch = 1;
+		audio.Play();
 		
 		//start checking for cars
 		StartCoroutine(CheckForCars());		

@@ -116,8 +116,8 @@ public class PoliceBlockade : MonoBehaviour {
 		yield return new WaitForFixedUpdate();
 		
         for(int i = 0; i < this.structure.transform.childCount; i++) {
-			policeCars[(int) i].transform.position = this.structure.transform.GetChild(i).transform.position;
-			policeCars[(int) i].transform.rotation = Quaternion.Euler(0f, this.structure.transform.GetChild(i).transform.rotation.eulerAngles.y, 0f);
+			policeCars[i].transform.position = this.structure.transform.GetChild(i).transform.position;
+			policeCars[i].transform.rotation = Quaternion.Euler(0f, this.structure.transform.GetChild(i).transform.rotation.eulerAngles.y, 0f);
 
             policeCars[i].rigidbody.collider.enabled = true;
 			if(i == 0){
