@@ -4,7 +4,7 @@ public class CaughtByPolice : Challenge {
 
 	private int policeCatchCount;
 	private int currentCatch;
-	private bool castCatch;
+	private bool catchCounted;
 
 	public CaughtByPolice(int award, int cougth)
 		: base(award, "Get caught by police " + cougth + " times in the game.") { 
@@ -14,13 +14,13 @@ public class CaughtByPolice : Challenge {
 
 	public override bool CheckConditions()
 	{
-		if(SceneController.Instance.isDead && SceneController.Instance.byPolice && !castCatch)
+		if(SceneController.Instance.isDead && SceneController.Instance.byPolice && !catchCounted)
 		{
 			currentCatch ++;
-			castCatch = true;
-		}else if(!SceneController.Instance.isDead && castCatch)
+			catchCounted = true;
+		}else if(!SceneController.Instance.isDead && catchCounted)
 		{
-			castCatch = false;
+			catchCounted = false;
 		}
 	
 		if(currentCatch >= policeCatchCount)

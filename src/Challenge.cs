@@ -54,7 +54,7 @@ public abstract class Challenge : IChallenge {
 
 	public virtual void LoadCompletness()
 	{
-		status = DataFile.instance.LoadIntValue("Status" + this.GetType().ToString() + id) > 0 ? true : false;		
+		status = DataFile.instance.LoadIntValue("Status" + this.GetType().ToString() + id) > 0;		
 	}
 
 	public virtual void SaveCompletness(){ }

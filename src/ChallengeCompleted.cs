@@ -39,9 +39,9 @@ public class ChallengeCompleted : PanelController {
 			StartCoroutine("DisablePanel");
 	}
 
-	public void EnablePanelView(bool disable) {
+	public void EnablePanelView(bool enable) {
 		for (int i=0; i<challenge.transform.GetChildCount(); i++) {
-			challenge.transform.GetChild(i).gameObject.SetActiveRecursively(disable);
+			challenge.transform.GetChild(i).gameObject.SetActiveRecursively(enable);
 		}
 	}
 	private IEnumerator DisablePanel() {

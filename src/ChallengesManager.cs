@@ -129,38 +129,38 @@ public class ChallengesManager
 		}
 
 		//Check list saturation
-		int r = 3 - activeChallanges.Count;
-		newChallengesCount = r;
+		int freeSlots = 3 - activeChallanges.Count;
+		newChallengesCount = freeSlots;
 
-		int x = 1;
+		int level = 1;
 
-		if (r > 0)
+		if (freeSlots > 0)
 		{
 
-			List<IChallenge> temp = GetLevelFreeChallenges(x);
-			while (temp.Count == 0)
+			List<IChallenge> freeChallenges = GetLevelFreeChallenges(level);
+			while (freeChallenges.Count == 0)
 			{
-				x++;
-				if (x >= STRChallenges.challengeLevel.Length)
+				level++;
+				if (level >= STRChallenges.challengeLevel.Length)
 					break;
-				temp = GetLevelFreeChallenges(x);
+				freeChallenges = GetLevelFreeChallenges(level);
 			}
 			//Get random challenges that are not already active or completed
-			while (r > 0 && x < STRChallenges.challengeLevel.Length)
+			while (freeSlots > 0 && level < STRChallenges.challengeLevel.Length)
 			{
-				if (temp.Count <= 0)
+				if (freeChallenges.Count <= 0)
 				{
 					break;
 				}
 
-				i = UnityEngine.Random.Range(0, temp.Count);
-				activeChallanges.Add(temp[i]);
+				i = UnityEngine.Random.Range(0, freeChallenges.Count);
+				activeChallanges.Add(freeChallenges[i]);
 				NewChallenges.Add(i);
-				r--;
-				temp.RemoveAt(i);
+				freeSlots--;
+				freeChallenges.RemoveAt(i);
 				//if we run out of random achievements - lets try to take new ones from next level
-				if (temp.Count == 0 && ++x < STRChallenges.challengeLevel.Length)
-					temp = GetLevelFreeChallenges(x);
+				if (freeChallenges.Count == 0 && ++level < STRChallenges.challengeLevel.Length)
+					freeChallenges = GetLevelFreeChallenges(level);
 			}
 
 		}

@@ -165,7 +165,7 @@ public class ChallengesPanel : PanelController {
 			// If challenge should be removed -> drop it
 			if (!currentChallanges.Contains(i)) {
 				dropCount++;
-				StartCoroutine(DropChallenge(i, (dropCount == 3 - currentChallanges.Count ? true : false)));
+				StartCoroutine(DropChallenge(i, dropCount == 3 - currentChallanges.Count));
 			}
 			yield return new WaitForSeconds(0.2f);
 		}
@@ -184,7 +184,7 @@ public class ChallengesPanel : PanelController {
 					
 				} else if (currentChallanges[i] > availableSpot) {
 					// if current challenge has moved and can go max to position availableSpot
-					StartCoroutine(MoveUpChallenge(currentChallanges[i], availableSpot, (i == currentChallanges.Count - 1 ? true : false)));
+					StartCoroutine(MoveUpChallenge(currentChallanges[i], availableSpot, i == currentChallanges.Count - 1));
 					availableSpot++;
 				}
 			}
@@ -203,7 +203,7 @@ public class ChallengesPanel : PanelController {
 		// Start sliding
 		for (int i=2; i>=currentChallanges.Count; i--) {
 			dropCount--;
-			StartCoroutine(SlideInChallenge(i, (dropCount == 0 ? true : false)));
+			StartCoroutine(SlideInChallenge(i, dropCount == 0));
 			if (i == 2) { // Pulse new has to be only executed once
 				StopCoroutine("PulseNew");
 				StartCoroutine("PulseNew");

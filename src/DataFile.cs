@@ -193,7 +193,7 @@ public class DataFile {
 		buttonTutorial = LoadIntValue("ButtonTutorial");
 		accelTutorial = LoadIntValue("AccelTutorial");
 		
-		likeUs = (LoadIntValue("LikeUs") == 1 ? true : false);
+		likeUs = LoadIntValue("LikeUs") == 1;
 		adsDisabled = (LoadIntValue("AdsDisabled") == 1 ? true : false);
 		
 		for (int i=0; i<8; i++) {
@@ -201,7 +201,7 @@ public class DataFile {
 		}
 
 		SceneController.Instance.playerCtrl.Controls = (ControlType)LoadIntValue("ControlsType");
-		buttonsVisible = (LoadIntValue("ButtonsVisible")  == 1 ? true : false);
+		buttonsVisible = LoadIntValue("ButtonsVisible")  == 1;
 		nitroBlockade = LoadIntValue("NitroBlockade");
 	}
 	public void Save() {

@@ -14,7 +14,7 @@ public class FinishBetweenInRun : Challenge
     public override bool CheckConditions()
     {
         bool result;
-        if (SceneController.Instance.isDead && SceneController.Instance.Distance >= (float)this.minDist && SceneController.Instance.Distance <= (float)this.maxDist)
+        if (SceneController.Instance.isDead && SceneController.Instance.Distance >= this.minDist && SceneController.Instance.Distance <= this.maxDist)
         {
             base.SetFinished();
             result = true;
